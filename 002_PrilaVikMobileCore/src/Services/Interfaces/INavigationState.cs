@@ -1,0 +1,12 @@
+namespace PrilaVik.Mobile.Core.Services.Interfaces
+{
+    /// <summary>
+    /// Stores objects by string key, and TryGetValue follows the usual try pattern.
+    /// </summary>
+    public interface INavigationState
+    {
+        bool TryGetValue(string type, out object value);
+        void Set(string type, object value);
+        void Remove(string type);
+    }
+}
