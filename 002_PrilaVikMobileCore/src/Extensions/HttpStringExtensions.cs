@@ -40,8 +40,8 @@ namespace PrilaVik.Mobile.Core.Extensions
                     headElement.AppendChild(metaElement);
                 }
 
-                var nameAttribute = metaElement.Attributes.Add("name", "viewport");
-                var valueAttribute = metaElement.Attributes.Add("content", "width=device-width, initial-scale=1.0, shrink-to-fit=no");
+                metaElement.Attributes.Add("name", "viewport");
+                metaElement.Attributes.Add("content", "width=device-width, initial-scale=1.0, shrink-to-fit=no");
 
                 var bodyElement = htmlDocument.DocumentNode.SelectSingleNode("/html/body");
                 if (bodyElement == null)
@@ -51,7 +51,7 @@ namespace PrilaVik.Mobile.Core.Extensions
                 }
 
                 // add space to sides of text
-                var styleAttribute = bodyElement.Attributes.Add("style", "color: #666666; font-size:12; font-family:-apple-system, BlinkMacSystemFont, sans-serif; margin: 16px; padding: 0px;");
+                bodyElement.Attributes.Add("style", "color: #666666; font-size:12; font-family:-apple-system, BlinkMacSystemFont, sans-serif; margin: 16px; padding: 0px;");
 
                 return htmlDocument.DocumentNode.OuterHtml;
             }
@@ -88,8 +88,8 @@ namespace PrilaVik.Mobile.Core.Extensions
                 var metaElement = HtmlNode.CreateNode("<meta/>");
                 webImagesScript.AppendChild(metaElement);
 
-                var nameAttribute = metaElement.Attributes.Add("name", "viewport");
-                var valueAttribute = metaElement.Attributes.Add("content", "width=device-width, initial-scale=1.0, shrink-to-fit=no");
+                metaElement.Attributes.Add("name", "viewport");
+                metaElement.Attributes.Add("content", "width=device-width, initial-scale=1.0, shrink-to-fit=no");
 
                 var bodyElement = HtmlNode.CreateNode("<body></body>");
                 htmlDocument.DocumentNode.AppendChild(bodyElement);

@@ -4,7 +4,6 @@ using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using PrilaVik.Mobile.API.Models;
 using PrilaVik.Mobile.API.Services.Interfaces;
-using PrilaVik.Mobile.Core.Navigation;
 using PrilaVik.Mobile.Core.Services;
 using PrilaVik.Mobile.Core.Services.Constants;
 using PrilaVik.Mobile.Core.Services.Interfaces;

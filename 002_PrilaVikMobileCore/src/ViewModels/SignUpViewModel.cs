@@ -6,7 +6,6 @@ using MvvmCross.ViewModels;
 using PrilaVik.Mobile.Core.ViewModels.Base;
 using PrilaVik.Mobile.API.Services.Interfaces;
 using PrilaVik.Mobile.Core.Services.Interfaces;
-using PrilaVik.Mobile.Core.Resources.Strings;
 using PrilaVik.Mobile.Core.Services;
 using PrilaVik.Mobile.Core.Services.Constants;
 using PrilaVik.Mobile.API.Models;

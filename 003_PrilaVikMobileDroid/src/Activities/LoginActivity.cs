@@ -5,8 +5,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using PrilaVik.Mobile.Core;
-using PrilaVik.Mobile.Core.AppTranslationResources;
-using PrilaVik.Mobile.Core.Enums;
 using PrilaVik.Mobile.Core.ViewModels.Account;
 using PrilaVik.Mobile.Droid.Helpers;
 using MvvmCross;

@@ -6,7 +6,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using PrilaVik.Mobile.Core;
-using PrilaVik.Mobile.Core.Utils;
 using PrilaVik.Mobile.Core.ViewModels.Base;
 using MvvmCross.Plugin.Color.Platforms.Android;
 using MvvmCross.ViewModels;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PrilaVik.Mobile.API.Extensions;
 using PrilaVik.Mobile.API.Models;
 using PrilaVik.Mobile.API.Models.ContentManagement.Widgets;
 using PrilaVik.Mobile.API.Services.Interfaces;
@@ -13,6 +12,7 @@ using System.Threading.Tasks;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
 using PrilaVik.Mobile.Core.ViewModels.Menu;
 using System.Linq;
 
@@ -348,7 +348,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Account
                     return;
                 }
 
-                var newAccountState = await this.authenticationService.IsAuthenticatedAsync() ? AccountState.Autenticated : AccountState.Unauthenticated;
+                var newAccountState = await this.authenticationService.IsAuthenticatedAsync() ? AccountState.Autenticated : AccountState.NotAuthenticated;
                 
                 // Skips the header update and its customer lookup when the state has not changed,
                 // unless forceReload is set.
@@ -420,7 +420,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Account
         {
             var dialogResult = await this.platformService.DisplayAlertAsync(LocalizationConstants.Keyword.SignOut.Localized(), string.Empty, LocalizationConstants.Keyword.OK.Localized(), LocalizationConstants.Keyword.Cancel.Localized());
             // Sign-out is tracked and performed only when the user confirms.
-            if (dialogResult == DialogResult.Positive)
+            if (dialogResult == AlertAction.Ok)
             {
                 this.trackingService.TrackEvent(new AnalyticsEvent(AnalyticsConstants.EventSignOut, this.ScreenName));
                 await this.DoSignOut();

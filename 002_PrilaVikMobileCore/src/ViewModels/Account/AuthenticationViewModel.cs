@@ -1,7 +1,5 @@
 using System.Threading.Tasks;
 using MvvmCross.Navigation;
-using PrilaVik.Mobile.API.Extensions;
-using PrilaVik.Mobile.API.Services.Exceptions;
 using PrilaVik.Mobile.API.Services.Interfaces;
 using PrilaVik.Mobile.Core.Services;
 using PrilaVik.Mobile.Core.Services.Constants;
@@ -43,7 +41,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Account
         protected readonly ISessionService sessionService;
         protected readonly IAuthenticationService authenticationService;
         protected readonly IAccountService accountService;
-        private readonly INavigationState navigationState;
+        protected readonly INavigationState navigationState;
 
         protected Session fullSession;
         protected AuthenticationParameter parameter;

@@ -1,11 +1,8 @@
 using PrilaVik.Mobile.API.Services.Interfaces;
-using PrilaVik.Mobile.API.Services.Objects.Entities;
-using PrilaVik.Mobile.Core.ViewModels.Components;
 using PrilaVik.Mobile.Core.ViewModels.Settings;
 using MvvmCross.Navigation;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using PrilaVik.Mobile.API.Exceptions;
 using Akavache;
 using FFImageLoading.Helpers.Exif;
 using MvvmCross.Views;

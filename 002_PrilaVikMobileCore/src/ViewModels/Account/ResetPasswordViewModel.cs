@@ -135,6 +135,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Account
             // after 2000 ms, so quick completions never show it.
             DisplaySpinnerAfterDelay(2000);
             DataLoaded = false;
+            await sessionService.ResetPassword(UserName);
             DataLoaded = true;
             IsLoading = false;
         }

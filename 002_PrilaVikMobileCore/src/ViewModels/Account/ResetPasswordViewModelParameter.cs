@@ -1,9 +1,6 @@
 using MvvmCross.Navigation;
-using PrilaVik.Mobile.API.Extensions;
 using PrilaVik.Mobile.API.Models;
-using PrilaVik.Mobile.API.Models.Enumerations;
 using PrilaVik.Mobile.API.Services;
-using PrilaVik.Mobile.API.Services.Exceptions;
 using PrilaVik.Mobile.API.Services.Interfaces;
 using PrilaVik.Mobile.Core.Services;
 using PrilaVik.Mobile.Core.Services.Constants;

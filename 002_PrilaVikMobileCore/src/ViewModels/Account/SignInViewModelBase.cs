@@ -6,7 +6,6 @@ using PrilaVik.Mobile.Core.Services.Interfaces;
 using PrilaVik.Mobile.Core.ViewModels.Settings;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
-using PrilaVik.Mobile.API.Exceptions;
 using PrilaVik.Mobile.Core.Services.Constants;
 using MvvmCross.Plugin.Messenger;
 using Akavache;

@@ -2,7 +2,6 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json;
-using PrilaVik.Mobile.API.Delegate;
 using PrilaVik.Mobile.API.Services.Interfaces;
 using PrilaVik.Mobile.API.Services.Messages;
 using PrilaVik.Mobile.Core.Services.Interfaces;

@@ -121,7 +121,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
             }
 
             var action = await platformService.DisplayAlertAsync("Error", "There was an error communicating with the server.", "Retry", null);
-            if (action == AlertAnswer.Yes)
+            if (action == AlertAction.Ok)
             {
                 // A retry runs the whole decision again inside this catch, so repeated failures
                 // nest and each attempt's profiler Stop runs after the retries it started.

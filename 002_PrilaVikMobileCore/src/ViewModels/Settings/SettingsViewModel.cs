@@ -381,8 +381,8 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
 
         protected async Task DisplayChangeDomainConfirmationAlert()
         {
-            AlertAnswer alertAnswer = await platformService.DisplayAlertAsync(LocalizationConstants.Keyword.ChangeDomain.Localized(), LocalizationConstants.Keyword.ChangingDomainInfo.Localized(), LocalizationConstants.Keyword.OK.Localized(), LocalizationConstants.Keyword.Cancel.Localized());
-            if (alertAnswer == AlertAnswer.Yes)
+            AlertAction alertAnswer = await platformService.DisplayAlertAsync(LocalizationConstants.Keyword.ChangeDomain.Localized(), LocalizationConstants.Keyword.ChangingDomainInfo.Localized(), LocalizationConstants.Keyword.OK.Localized(), LocalizationConstants.Keyword.Cancel.Localized());
+            if (alertAnswer == AlertAction.Ok)
             {
                 // If is Signed In, Log Out to Avoid Conflicts
                 if (SignedIn)
@@ -397,8 +397,8 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
 
         protected async Task DisplayChangeEnvironmentConfirmationAlert()
         {
-            AlertAnswer alertAnswer = await platformService.DisplayAlertAsync(LocalizationConstants.Keyword.ChangeEnvironment.Localized(), LocalizationConstants.Keyword.ChangingEnvironmentInfo.Localized(), LocalizationConstants.Keyword.OK.Localized(), LocalizationConstants.Keyword.Cancel.Localized());
-            if (alertAnswer == AlertAnswer.Yes)
+            AlertAction alertAnswer = await platformService.DisplayAlertAsync(LocalizationConstants.Keyword.ChangeEnvironment.Localized(), LocalizationConstants.Keyword.ChangingEnvironmentInfo.Localized(), LocalizationConstants.Keyword.OK.Localized(), LocalizationConstants.Keyword.Cancel.Localized());
+            if (alertAnswer == AlertAction.Ok)
             {
                 // Kept so the host can be restored if the switch or the settings load fails.
                 string currentUrlString = clientService.Host;

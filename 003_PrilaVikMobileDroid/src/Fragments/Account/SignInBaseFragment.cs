@@ -55,13 +55,13 @@ namespace PrilaVik.Mobile.Droid.Fragments.Account
 
             var set = this.CreateBindingSet<SignInBaseFragment<TViewModel>, SignInViewModelBase>();
 
-            set.Bind(this).For(v => v.IsLoading).To(vm => vm.IsLoading);
+            set.Bind(this).For("IsLoading").To(vm => vm.IsLoading);
 
             // The link texts are bound ahead of InformationText so that they are already stored
             // when the information text arrives and the spans are built.
-            set.Bind(this).For(v => v.PrivacyPolicyText).To(vm => vm.PrivacyPolicyText);
-            set.Bind(this).For(v => v.TermsOfUseText).To(vm => vm.TermsOfUseText);
-            set.Bind(this).For(v => v.InformationText).To(vm => vm.InformationText);
+            set.Bind(this).For("PrivacyPolicyText").To(vm => vm.PrivacyPolicyText);
+            set.Bind(this).For("TermsOfUseText").To(vm => vm.TermsOfUseText);
+            set.Bind(this).For("InformationText").To(vm => vm.InformationText);
 
             set.Apply();
         }

@@ -10,7 +10,6 @@ using FFImageLoading.Svg.Droid;
 using PrilaVik.Mobile.Core;
 using PrilaVik.Mobile.Core.Services.Interfaces;
 using PrilaVik.Mobile.Core.ViewModels.Base;
-using PrilaVik.Mobile.Droid.Resources;
 using MvvmCross;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;

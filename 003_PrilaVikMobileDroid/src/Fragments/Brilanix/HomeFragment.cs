@@ -6,7 +6,6 @@ using MvvmCross.Binding.BindingContext;
 
 using PrilaVik.Mobile.Core.ViewModels;
 using PrilaVik.Mobile.Droid.Fragments.Base;
-using PrilaVik.Mobile.Core.Presenters;
 using PrilaVik.Mobile.Core.ViewModels.Menu;
 using PrilaVik.Mobile.Droid.Helpers;
 using PrilaVik.Mobile.Droid.Presenters;

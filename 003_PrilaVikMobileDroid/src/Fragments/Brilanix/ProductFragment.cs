@@ -15,7 +15,6 @@ using MvvmCross.Plugin.Color.Platforms.Android;
 
 using PrilaVik.Mobile.API.Models;
 using PrilaVik.Mobile.Core;
-using PrilaVik.Mobile.Core.Presenters.Hints;
 using PrilaVik.Mobile.Core.ViewModels;
 using PrilaVik.Mobile.Core.ViewModels.Base;
 using PrilaVik.Mobile.Core.ViewModels.Menu;

@@ -1,0 +1,7 @@
+namespace PrilaVik.Mobile.API.Models
+{
+    public class CheckValidRandomCodeResult
+    {
+        public bool IsValid { get; set; }
+    }
+}

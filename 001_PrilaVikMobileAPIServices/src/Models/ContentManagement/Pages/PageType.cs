@@ -1,0 +1,8 @@
+namespace PrilaVik.Mobile.API.Models.ContentManagement.Pages
+{
+    public enum PageType
+    {
+        Home,
+        Account
+    }
+}

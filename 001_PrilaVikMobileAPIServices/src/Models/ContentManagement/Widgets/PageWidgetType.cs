@@ -1,0 +1,10 @@
+namespace PrilaVik.Mobile.API.Models.ContentManagement.Widgets
+{
+    public enum PageWidgetType
+    {
+        Carousel,
+        ProductCarousel,
+        Actions,
+        SearchHistory
+    }
+}

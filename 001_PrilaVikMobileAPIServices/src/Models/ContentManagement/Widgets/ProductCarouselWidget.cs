@@ -1,0 +1,6 @@
+namespace PrilaVik.Mobile.API.Models.ContentManagement.Widgets
+{
+    public class ProductCarouselWidget : Widget
+    {
+    }
+}

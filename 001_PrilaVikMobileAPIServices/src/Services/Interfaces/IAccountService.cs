@@ -1,0 +1,6 @@
+namespace PrilaVik.Mobile.API.Services.Interfaces
+{
+    public interface IAccountService
+    {
+    }
+}

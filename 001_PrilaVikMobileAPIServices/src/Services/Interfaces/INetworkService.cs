@@ -1,0 +1,7 @@
+namespace PrilaVik.Mobile.API.Services.Interfaces
+{
+    public interface INetworkService
+    {
+        bool IsOnline();
+    }
+}

@@ -1,0 +1,62 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+using PrilaVik.Mobile.API.Services.Interfaces;
+using PrilaVik.Mobile.Core.Services.Interfaces;
+using PrilaVik.Mobile.Core.ViewModels.Settings;
+using Newtonsoft.Json.Linq;
+
+namespace PrilaVik.Mobile.Core.Services
+{
+    /// <summary>
+    /// The server's address is the one the user stored; the policy links come from the server's
+    /// remote settings. Authentication and verification use the same host.
+    /// </summary>
+    public class AppConfigurationService : IAppConfigurationService
+    {
+        private readonly ILocalStorageService localStorageService;
+        private readonly IClientService clientService;
+
+        public AppConfigurationService(ILocalStorageService localStorageService, IClientService clientService)
+        {
+            this.localStorageService = localStorageService;
+            this.clientService = clientService;
+        }
+
+        /// <summary>
+        /// Null or empty until a domain is stored under SettingsViewModel.DomainKey.
+        /// </summary>
+        public string Domain => localStorageService.Load(SettingsViewModel.DomainKey);
+
+        public string AuthenticationDomain => Domain;
+
+        public string VerifyServiceDomain => Domain;
+
+        public bool ShouldUseStaticDomain => false;
+
+        public string AppCenterSecretiOS => null;
+
+        public string AppCenterSecretAndroid => null;
+
+        /// <summary>
+        /// Null until LoadRemoteSettings has succeeded.
+        /// </summary>
+        public string PrivacyPolicyUrl { get; private set; }
+
+        public string TermsOfUseUrl { get; private set; }
+
+        /// <summary>
+        /// Reads the settings of the server at the client's host. Throws when that server does not
+        /// answer or answers with an error, so callers can tell a domain that does not respond; the
+        /// links loaded before are then kept.
+        /// </summary>
+        public async Task LoadRemoteSettings()
+        {
+            var response = await clientService.SendAsync(HttpMethod.Get, "api/settings");
+            response.EnsureSuccessStatusCode();
+
+            var settings = JObject.Parse(await response.Content.ReadAsStringAsync());
+            PrivacyPolicyUrl = (string)settings["PrivacyPolicyUrl"];
+            TermsOfUseUrl = (string)settings["TermsOfUseUrl"];
+        }
+    }
+}
