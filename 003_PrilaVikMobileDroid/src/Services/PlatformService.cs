@@ -65,7 +65,7 @@ namespace PrilaVik.Mobile.Droid.Services
                 InputType = isSecure ? InputTypes.ClassText | InputTypes.TextVariationPassword : InputTypes.ClassText
             };
             var builder = new AlertDialog.Builder(Activity).SetTitle(title).SetMessage(message).SetView(textField)
-                .SetPositiveButton(ok, async delegate { await (callback?.Invoke(textField.Text) ?? Task.CompletedTask); });
+                .SetPositiveButton(ok, delegate { callback?.Invoke(textField.Text); });
             if (cancel != null)
             {
                 builder.SetNegativeButton(cancel, delegate { });

@@ -18,8 +18,8 @@ namespace MvvmCross.Platforms.Android.Presenters
 {
     /// <summary>
     /// Shows a view model in the view whose ViewModel property has its type (or a base type of it):
-    /// an activity opened on the device, or a fragment put into a container of the top activity
-    /// when that activity shows the fragment's host view model (else the host is navigated to first).
+    /// an activity opened on the device, or a fragment put into a container of the activity that
+    /// shows the fragment's host view model (the host is navigated to first when none does).
     /// </summary>
     public class MvxAndroidViewPresenter : IMvxViewPresenter
     {
@@ -89,8 +89,12 @@ namespace MvvmCross.Platforms.Android.Presenters
             return Task.FromResult(true);
         }
 
-        private static MvxActivity Host(Type hostViewModelType) =>
-            DeviceScreen.TopActivity is MvxActivity top && (hostViewModelType == null || hostViewModelType.IsInstanceOfType(top.ViewModel)) ? top : null;
+        /// <summary>
+        /// The top activity, or for a named host the topmost activity showing it, even under others.
+        /// </summary>
+        private static MvxActivity Host(Type hostViewModelType) => hostViewModelType == null
+            ? DeviceScreen.TopActivity as MvxActivity
+            : DeviceScreen.Activities.OfType<MvxActivity>().LastOrDefault(activity => hostViewModelType.IsInstanceOfType(activity.ViewModel));
 
         /// <summary>
         /// The type of the ViewModel property declared nearest to the view type.

@@ -408,8 +408,8 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
                     // Update Host
                     var newUri = new Uri((appConfigurationService.Domain.MakeSimpleUrl().Equals(currentUrlString.MakeSimpleUrl()) ? 
                                                          appConfigurationService.AuthenticationDomain : appConfigurationService.Domain).MakeValidUrl());
-                    // Only the host part is kept; scheme and path are dropped.
-                    clientService.Host = newUri.Host;
+                    // Only the host and port are kept; scheme and path are dropped.
+                    clientService.Host = newUri.Authority;
                 }
                 catch(Exception exception)
                 {
@@ -419,7 +419,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
                                          LocalizationConstants.Keyword.OK.Localized());
 
                     var validUri = new Uri(currentUrlString.MakeValidUrl());
-                    clientService.Host = validUri.Host;
+                    clientService.Host = validUri.Authority;
 
                     return;
                 }
@@ -431,7 +431,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
                 {
                     // Settings not found, restore the previous host
                     var validUri = new Uri(currentUrlString.MakeValidUrl());
-                    clientService.Host = validUri.Host;
+                    clientService.Host = validUri.Authority;
 
                     return;
                 }
