@@ -29,10 +29,11 @@ namespace Android.Device
 {
     /// <summary>
     /// A phone with the app on it. Start opens the app as Android does; Screen reads the top screen
-    /// (its activity and fragments, their view models' values, lists and commands, the bottom tabs
-    /// and the prompts); the actions work as the user's hand would, and each returns once the app
-    /// is idle. Names on screen are paths: property names and list positions joined by dots
-    /// ("Widgets.0.ActionsSectionList"), looked for in the view models, the last shown first.
+    /// (its activity and top fragment, their view models' values, lists and commands, the bottom
+    /// tabs and the prompts); the actions work as the user's hand would, and each returns once the
+    /// app is idle. Names on screen are paths: property names and list positions joined by dots
+    /// ("DataSource.0.ActionsSectionList"), looked for in the fragment's view model, then the
+    /// activity's.
     /// </summary>
     public sealed class Device
     {
@@ -61,12 +62,12 @@ namespace Android.Device
         public Activity Activity => DeviceScreen.TopActivity;
 
         /// <summary>
-        /// The fragments on screen in the top activity, the last shown first.
+        /// The fragment last shown in the top activity.
         /// </summary>
-        public IReadOnlyList<Fragment> Fragments => (Activity as FragmentActivity)?.SupportFragmentManager.Fragments.Reverse().ToList() ?? new List<Fragment>();
+        public Fragment Fragment => (Activity as FragmentActivity)?.SupportFragmentManager.Fragments.LastOrDefault();
 
         /// <summary>
-        /// The view model of the last fragment shown, else of the activity.
+        /// The view model of the fragment, else of the activity.
         /// </summary>
         public IMvxViewModel ViewModel => ViewModels.FirstOrDefault();
 
@@ -82,12 +83,12 @@ namespace Android.Device
         }
 
         /// <summary>
-        /// The lines traced (such as MvvmCross's binding warnings and failed async commands) since
-        /// the device was made.
+        /// The warnings and errors traced (such as MvvmCross's binding failures and failed async
+        /// commands) since the device was made.
         /// </summary>
         public IReadOnlyList<string> Traces => traces.Lines;
 
-        private IEnumerable<IMvxViewModel> ViewModels => Fragments.Cast<object>().Append(Activity).OfType<IMvxView>()
+        private IEnumerable<IMvxViewModel> ViewModels => new object[] { Fragment, Activity }.OfType<IMvxView>()
             .Select(view => view.ViewModel).Where(viewModel => viewModel != null).Distinct();
 
         private BottomNavigationView Tabs => Views(Activity?.Window.DecorView).OfType<BottomNavigationView>().FirstOrDefault();
@@ -104,26 +105,32 @@ namespace Android.Device
             return WaitUntilIdle();
         }
 
+        /// <summary>
+        /// The top screen as text: the activity and fragment, each view model with its values,
+        /// commands, app objects and lists, then the bottom tabs and the prompts.
+        /// </summary>
         public string Screen()
         {
-            var text = new StringBuilder().AppendLine(string.Join(" > ", Fragments.Reverse().Prepend<object>(Activity).Where(view => view != null).Select(view => view.GetType().Name)));
+            var seen = new HashSet<object>(ReferenceEqualityComparer.Instance);
+            var text = new StringBuilder().AppendLine(string.Join(" > ", new object[] { Activity, Fragment }.Where(view => view != null).Select(view => view.GetType().Name)));
             foreach (var viewModel in ViewModels)
             {
                 text.AppendLine(viewModel.GetType().Name);
-                Write(text, viewModel, "  ", 0, false);
+                Write(text, viewModel, "  ", 0, false, seen);
             }
 
-            if (Tabs != null)
+            var tabs = Tabs;
+            if (tabs != null)
             {
-                text.AppendLine("tabs: " + string.Join(" | ", Items(Tabs.Menu).Select(item => item.IsChecked ? $"[{item}]" : item.ToString())));
+                text.AppendLine("tabs: " + string.Join(" | ", Items(tabs.Menu).Select(item => item.IsChecked ? $"[{item}]" : item.ToString())));
             }
 
             foreach (var prompt in DeviceScreen.Prompts)
             {
-                text.AppendLine(prompt.Choices.Count == 0 ? "loading" : $"prompt: {prompt.Title} {prompt.Message}".TrimEnd());
+                text.AppendLine(prompt.Choices.Count == 0 ? "loading" : "prompt: " + string.Join(": ", new[] { prompt.Title, prompt.Message }.Where(part => !string.IsNullOrEmpty(part))));
                 if (prompt.Input != null)
                 {
-                    text.AppendLine($"  field: {Show(prompt.Input.Text)} ({prompt.Input.Hint})");
+                    text.AppendLine($"  field: {Show(prompt.Input.Text)} {prompt.Input.Hint}".TrimEnd());
                 }
 
                 if (prompt.Choices.Count > 0)
@@ -152,10 +159,11 @@ namespace Android.Device
         /// </summary>
         public Task Tap(string name)
         {
-            var tab = Tabs == null ? null : Items(Tabs.Menu).FirstOrDefault(item => string.Equals(item.ToString(), name.Trim(), StringComparison.OrdinalIgnoreCase));
+            var tabs = Tabs;
+            var tab = tabs == null ? null : Items(tabs.Menu).FirstOrDefault(item => string.Equals(item.ToString(), name.Trim(), StringComparison.OrdinalIgnoreCase));
             if (tab != null)
             {
-                Tabs.SelectedItemId = tab.ItemId;
+                tabs.SelectedItemId = tab.ItemId;
                 return WaitUntilIdle();
             }
 
@@ -383,10 +391,12 @@ namespace Android.Device
 
         /// <summary>
         /// Writes the app's public properties of the object: its values (on one line for a list
-        /// row), its commands, then its app objects and lists below, two levels deep.
+        /// row) and commands, then below them the view model's app objects and the lists, two
+        /// levels deep; an app object written before is only named.
         /// </summary>
-        private static void Write(StringBuilder text, object source, string indent, int depth, bool row)
+        private static void Write(StringBuilder text, object source, string indent, int depth, bool row, HashSet<object> seen)
         {
+            seen.Add(source);
             var values = new List<string>();
             var commands = new List<string>();
             var below = new StringBuilder();
@@ -419,7 +429,7 @@ namespace Android.Device
                         below.Append($"{indent}  {index}:");
                         if (IsApp(items[index]))
                         {
-                            Write(below, items[index], indent + "    ", depth + 1, true);
+                            Write(below, items[index], indent + "    ", depth + 1, true, seen);
                         }
                         else
                         {
@@ -427,10 +437,14 @@ namespace Android.Device
                         }
                     }
                 }
-                else if (IsApp(value) && depth < 2)
+                else if (IsApp(value) && seen.Contains(value))
+                {
+                    values.Add($"{property.Name}: {value.GetType().Name}");
+                }
+                else if (IsApp(value) && depth == 0)
                 {
                     below.AppendLine($"{indent}{property.Name}:");
-                    Write(below, value, indent + "  ", depth + 1, false);
+                    Write(below, value, indent + "  ", depth + 1, false, seen);
                 }
             }
 
@@ -529,11 +543,10 @@ namespace Android.Device
         }
 
         /// <summary>
-        /// Keeps the lines traced (Trace.TraceWarning, Trace.TraceError and the like).
+        /// Keeps the warnings and errors traced (Trace.TraceWarning, Trace.TraceError).
         /// </summary>
         private sealed class TraceLines : TraceListener
         {
-            private readonly StringBuilder line = new StringBuilder();
             private readonly List<string> lines = new List<string>();
 
             public IReadOnlyList<string> Lines
@@ -555,16 +568,26 @@ namespace Android.Device
                 }
             }
 
-            public override void Write(string message) => line.Append(message);
+            public override void TraceEvent(TraceEventCache eventCache, string source, TraceEventType eventType, int id, string message)
+            {
+                if (eventType <= TraceEventType.Warning)
+                {
+                    lock (lines)
+                    {
+                        lines.Add($"{eventType}: {message}");
+                    }
+                }
+            }
+
+            public override void TraceEvent(TraceEventCache eventCache, string source, TraceEventType eventType, int id, string format, params object[] args) =>
+                TraceEvent(eventCache, source, eventType, id, string.Format(CultureInfo.InvariantCulture, format, args));
+
+            public override void Write(string message)
+            {
+            }
 
             public override void WriteLine(string message)
             {
-                lock (lines)
-                {
-                    lines.Add(line.Append(message).ToString());
-                }
-
-                line.Clear();
             }
         }
     }

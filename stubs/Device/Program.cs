@@ -23,6 +23,8 @@ Names are paths: Field, List.2.Command.";
         private static async Task Main()
         {
             var device = new Device();
+            // The console phone keeps its preferences (server address, sign-in, language) between runs.
+            DeviceScreen.DataFolder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PrilaVikDevice");
             var shown = new int[4];
             await Act(device.Start);
             Print(device, shown);

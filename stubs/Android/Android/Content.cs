@@ -61,7 +61,7 @@ namespace Android.Content
             {
                 if (!SharedPreferences.All.TryGetValue(name, out var preferences))
                 {
-                    SharedPreferences.All[name] = preferences = new SharedPreferences();
+                    SharedPreferences.All[name] = preferences = new SharedPreferences(name);
                 }
 
                 return preferences;
@@ -142,13 +142,27 @@ namespace Android.Content
     }
 
     /// <summary>
-    /// Values live in memory for the device's life; edits take effect on Apply.
+    /// Values live in memory for the device's life, and in a file of the device's data folder when
+    /// it has one; edits take effect on Apply.
     /// </summary>
     internal sealed class SharedPreferences : ISharedPreferences
     {
         internal static readonly Dictionary<string, SharedPreferences> All = new Dictionary<string, SharedPreferences>();
 
         private readonly Dictionary<string, string> values = new Dictionary<string, string>();
+        private readonly string file;
+
+        public SharedPreferences(string name)
+        {
+            if (Android.Device.DeviceScreen.DataFolder != null)
+            {
+                file = System.IO.Path.Combine(Android.Device.DeviceScreen.DataFolder, name + ".json");
+                if (System.IO.File.Exists(file))
+                {
+                    values = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(file));
+                }
+            }
+        }
 
         public string GetString(string key, string defValue)
         {
@@ -180,6 +194,11 @@ namespace Android.Content
                 {
                     edits.ForEach(edit => edit(preferences.values));
                     edits.Clear();
+                    if (preferences.file != null)
+                    {
+                        System.IO.Directory.CreateDirectory(Android.Device.DeviceScreen.DataFolder);
+                        System.IO.File.WriteAllText(preferences.file, System.Text.Json.JsonSerializer.Serialize(preferences.values));
+                    }
                 }
             }
 

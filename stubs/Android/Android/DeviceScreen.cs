@@ -88,6 +88,11 @@ namespace Android.Device
         }
 
         /// <summary>
+        /// Where shared preferences are kept between runs; null keeps them in memory only.
+        /// </summary>
+        public static string DataFolder { get; set; }
+
+        /// <summary>
         /// A new device: nothing on screen or in the log, no shared preferences, on-line.
         /// </summary>
         public static void Reset()

@@ -42,7 +42,10 @@ namespace MvvmCross.Platforms.Android.Presenters
             view.ViewModel = viewModel;
             if (view is MvxActivity activity)
             {
+                // "ResetStack" clears the task: the activities below the new one finish.
+                var below = request.PresentationValues?.ContainsKey("ResetStack") == true ? DeviceScreen.Activities : null;
                 DeviceScreen.Start(activity);
+                below?.ToList().ForEach(old => old.Finish());
                 return true;
             }
 
@@ -90,11 +93,12 @@ namespace MvvmCross.Platforms.Android.Presenters
         }
 
         /// <summary>
-        /// The top activity, or for a named host the topmost activity showing it, even under others.
+        /// The top activity, or for a named host the top one or the one below it that shows it (a
+        /// fragment asked for while the top one was starting goes into its host, as on a device).
         /// </summary>
         private static MvxActivity Host(Type hostViewModelType) => hostViewModelType == null
             ? DeviceScreen.TopActivity as MvxActivity
-            : DeviceScreen.Activities.OfType<MvxActivity>().LastOrDefault(activity => hostViewModelType.IsInstanceOfType(activity.ViewModel));
+            : DeviceScreen.Activities.Reverse().Take(2).OfType<MvxActivity>().FirstOrDefault(activity => hostViewModelType.IsInstanceOfType(activity.ViewModel));
 
         /// <summary>
         /// The type of the ViewModel property declared nearest to the view type.
