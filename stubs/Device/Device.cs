@@ -18,6 +18,7 @@ using Android.Views;
 using AndroidX.Fragment.App;
 using Google.Android.Material.BottomNavigation;
 using MvvmCross.Commands;
+using MvvmCross.Navigation;
 using MvvmCross.Platforms.Android.Binding.Views;
 using MvvmCross.ViewModels;
 using MvvmCross.Views;
@@ -30,10 +31,10 @@ namespace Android.Device
     /// <summary>
     /// A phone with the app on it. Start opens the app as Android does; Screen reads the top screen
     /// (its activity and top fragment, their view models' values, lists and commands, the bottom
-    /// tabs and the prompts); the actions work as the user's hand would, and each returns once the
-    /// app is idle. Names on screen are paths: property names and list positions joined by dots
-    /// ("DataSource.0.ActionsSectionList"), looked for in the fragment's view model, then the
-    /// activity's.
+    /// tabs and the prompts); the actions work as the user's hand would, on the main thread, and
+    /// each returns once the app is idle. Names on screen are paths: property names and list
+    /// positions joined by dots ("DataSource.0.ActionsSectionList"), looked for in the fragment's
+    /// view model, then the activity's.
     /// </summary>
     public sealed class Device
     {
@@ -101,8 +102,11 @@ namespace Android.Device
         {
             _ = BlobCache.ApplicationName;
             Locator.CurrentMutable.RegisterConstant(new AppFiles(folder), typeof(IFilesystemProvider));
-            DeviceScreen.StartApp(typeof(MainApplication).Assembly);
-            return WaitUntilIdle();
+            return Act(() =>
+            {
+                DeviceScreen.StartApp(typeof(MainApplication).Assembly);
+                return null;
+            });
         }
 
         /// <summary>
@@ -145,26 +149,26 @@ namespace Android.Device
         /// <summary>
         /// Types into a field: sets the view model's property, which its binding shows in the view.
         /// </summary>
-        public Task Type(string field, string text)
+        public Task Type(string field, string text) => Act(() =>
         {
             var (owner, property) = Find(field);
             var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
             property.SetValue(owner, type == typeof(string) ? text : Convert.ChangeType(text, type, CultureInfo.InvariantCulture));
-            return WaitUntilIdle();
-        }
+            return null;
+        });
 
         /// <summary>
         /// Taps the bottom tab of this title, or else runs the command of this name; a disabled
         /// command is not run. An async command's failure is thrown.
         /// </summary>
-        public Task Tap(string name)
+        public Task Tap(string name) => Act(() =>
         {
             var tabs = Tabs;
             var tab = tabs == null ? null : Items(tabs.Menu).FirstOrDefault(item => string.Equals(item.ToString(), name.Trim(), StringComparison.OrdinalIgnoreCase));
             if (tab != null)
             {
                 tabs.SelectedItemId = tab.ItemId;
-                return WaitUntilIdle();
+                return null;
             }
 
             var (owner, property) = Find(name);
@@ -176,18 +180,18 @@ namespace Android.Device
 
             if (command is IMvxAsyncCommand asyncCommand)
             {
-                return WaitUntilIdle(asyncCommand.ExecuteAsync());
+                return asyncCommand.ExecuteAsync();
             }
 
             command.Execute(null);
-            return WaitUntilIdle();
-        }
+            return null;
+        });
 
         /// <summary>
         /// Taps the row at this position of a list, in the list view that shows it: the row's own
         /// click handler if it has one, else the list's item click.
         /// </summary>
-        public Task TapRow(string list, int position)
+        public Task TapRow(string list, int position) => Act(() =>
         {
             var (listView, shown) = Shown(list, position);
             var row = listView.GetChildAt(shown);
@@ -201,24 +205,24 @@ namespace Android.Device
                 listView.PerformItemClick(row, shown, shown);
             }
 
-            return WaitUntilIdle();
-        }
+            return null;
+        });
 
         /// <summary>
         /// Scrolls the list view that shows the list to its last row.
         /// </summary>
-        public Task Scroll(string list)
+        public Task Scroll(string list) => Act(() =>
         {
             var listView = Shown(list, ((IEnumerable)Value(list)).Cast<object>().Count() - 1).ListView;
             listView.SmoothScrollToPosition(listView.ChildCount - 1);
-            return WaitUntilIdle();
-        }
+            return null;
+        });
 
         /// <summary>
         /// Answers the oldest prompt with the choice of this title or number, typing the text into
         /// its field first when one is given.
         /// </summary>
-        public Task Answer(string choice, string text = null)
+        public Task Answer(string choice, string text = null) => Act(() =>
         {
             var prompt = Prompt ?? throw new InvalidOperationException("No prompt is waiting for an answer");
             if (text != null)
@@ -234,13 +238,13 @@ namespace Android.Device
             }
 
             prompt.Answer(index);
-            return WaitUntilIdle();
-        }
+            return null;
+        });
 
         /// <summary>
         /// The back key: it dismisses the prompt waiting for an answer, else the top activity goes back.
         /// </summary>
-        public Task Back()
+        public Task Back() => Act(() =>
         {
             if (Prompt != null)
             {
@@ -251,12 +255,13 @@ namespace Android.Device
                 Activity?.OnBackPressed();
             }
 
-            return WaitUntilIdle();
-        }
+            return null;
+        });
 
         /// <summary>
-        /// Waits until the app is idle: no request to a server in flight and the screen unchanged for
-        /// a moment.
+        /// Waits until the app is idle: no request to a server in flight, nothing to run on the main
+        /// thread, no screen being opened (unless a prompt waits for an answer) and the screen
+        /// unchanged for a moment.
         /// </summary>
         public Task WaitUntilIdle() => WaitUntilIdle(null);
 
@@ -286,7 +291,7 @@ namespace Android.Device
                     now = null;
                 }
 
-                if (now == null || now != last || requests.InFlight > 0)
+                if (now == null || now != last || requests.InFlight > 0 || !DeviceScreen.IsMainThreadIdle || MvxNavigationService.Showing > 0 && Prompt == null)
                 {
                     last = now;
                     steady.Restart();
@@ -304,6 +309,12 @@ namespace Android.Device
                 await Task.Delay(20);
             }
         }
+
+        /// <summary>
+        /// Does the user's action on the main thread, then waits until the app is idle, or throws the
+        /// failure of the work the action started.
+        /// </summary>
+        private Task Act(Func<Task> action) => WaitUntilIdle(DeviceScreen.OnMainThread(action));
 
         /// <summary>
         /// The property a path names, in the first view model on screen that has it.

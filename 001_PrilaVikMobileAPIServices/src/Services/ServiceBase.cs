@@ -1,5 +1,6 @@
 #region Using directives
 
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using PrilaVik.Mobile.API.Services.Interfaces;
 
@@ -29,11 +30,12 @@ namespace PrilaVik.Mobile.API.Services
         protected ITrackingService TrackingService { get; }
 
         /// <summary>
-        /// Waits for the cache to be cleared, so a failure is thrown to the caller.
+        /// Waits for the cache to be cleared, so a failure is thrown to the caller. The clearing runs
+        /// on the pool: its await must not come back to the (UI) thread that waits here.
         /// </summary>
         protected void ClearAllCaches()
         {
-            cacheService.ClearAll().GetAwaiter().GetResult();
+            Task.Run(cacheService.ClearAll).GetAwaiter().GetResult();
         }
 
         /// <summary>

@@ -272,7 +272,7 @@ namespace PrilaVik.Mobile.Core.Helpers
                     r = StartOfWeek(DateTime.Today, DayOfWeek.Monday).AddDays(7);
                     break;
                 case "lw":
-                    r = StartOfWeek(DateTime.Today.AddDays(-7), DayOfWeek.Monday).AddDays(7);
+                    r = StartOfWeek(DateTime.Today.AddDays(-7), DayOfWeek.Monday).AddDays(6);
                     break;
                 case "tm":
                     r = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1)

@@ -1,6 +1,8 @@
+using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using PrilaVik.Mobile.API.Services.Interfaces;
+using PrilaVik.Mobile.Core.Extensions;
 using PrilaVik.Mobile.Core.Services.Interfaces;
 using PrilaVik.Mobile.Core.ViewModels.Settings;
 using Newtonsoft.Json.Linq;
@@ -57,6 +59,34 @@ namespace PrilaVik.Mobile.Core.Services
             var settings = JObject.Parse(await response.Content.ReadAsStringAsync());
             PrivacyPolicyUrl = (string)settings["PrivacyPolicyUrl"];
             TermsOfUseUrl = (string)settings["TermsOfUseUrl"];
+        }
+
+        /// <summary>
+        /// Checks the domain as the settings screen does: the client is pointed at its host and port,
+        /// and the domain is stored once that server's settings load; otherwise the host is put back.
+        /// </summary>
+        public async Task<bool> ChangeDomain(string domain)
+        {
+            var url = domain.MakeValidUrl();
+            if (url == null)
+            {
+                return false;
+            }
+
+            var previousHost = clientService.Host;
+            clientService.Host = new Uri(url).Authority;
+            try
+            {
+                await LoadRemoteSettings();
+            }
+            catch (Exception)
+            {
+                clientService.Host = previousHost;
+                return false;
+            }
+
+            localStorageService.Save(SettingsViewModel.DomainKey, clientService.Host);
+            return true;
         }
     }
 }

@@ -6,6 +6,7 @@ using PrilaVik.Mobile.Core.Services.Interfaces;
 using PrilaVik.Mobile.Core.Services.Constants;
 using PrilaVik.Mobile.Core.ViewModels.Base;
 using PrilaVik.Mobile.Core.Services;
+using PrilaVik.Mobile.Core.ViewModels.Settings;
 
 namespace PrilaVik.Mobile.Core.ViewModels
 {
@@ -14,6 +15,11 @@ namespace PrilaVik.Mobile.Core.ViewModels
     /// </summary>
     public class LaunchViewModel : ViewModelBase
     {
+        /// <summary>
+        /// The site that the launch description names.
+        /// </summary>
+        private const string WebsiteUrl = "https://appvendor.example";
+
         private string headerText;
         public string HeaderText
         {
@@ -142,12 +148,15 @@ namespace PrilaVik.Mobile.Core.ViewModels
 
         private void ContactUs()
         {
+            platformService.DisplayUrl(WebsiteUrl);
         }
         private void VisitWebsite()
         {
+            platformService.DisplayUrl(WebsiteUrl);
         }
         private async Task SignIn()
         {
+            AskDomain(() => navigationService.Navigate(typeof(PreloadViewModel)));
         }
     }
 }

@@ -36,7 +36,7 @@ namespace PrilaVik.Mobile.Droid.Activities
         /// Hooks the bottom navigation up on the first call; every call titles its items in the
         /// current language and colours them.
         /// </summary>
-        protected void SetupBottom()
+        public void SetupBottom()
         {
             if (bottomNavigation == null)
             {

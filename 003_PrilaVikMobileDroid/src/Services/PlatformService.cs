@@ -158,11 +158,11 @@ namespace PrilaVik.Mobile.Droid.Services
         }
 
         /// <summary>
-        /// Recolours the bottom tabs with the current primary colour.
+        /// Titles the main screen's bottom tabs in the current language and recolours them.
         /// </summary>
         public void UpdateAppTintColor()
         {
-            (Activity as MainActivity)?.SetBottomNavigationColors();
+            (Activity as MainActivity)?.SetupBottom();
         }
     }
 }

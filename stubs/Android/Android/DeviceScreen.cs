@@ -1,9 +1,12 @@
 // Stand-in only (no Android counterpart): the phone's screen and state, which the device program
 // (stubs/Device) shows and answers.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Runtime;
 using Android.Util;
@@ -38,8 +41,8 @@ namespace Android.Device
     /// <summary>
     /// What the phone shows and holds: the activity stack (top last), the prompts waiting for an
     /// answer (oldest first), every toast and opened URL so far, and whether it is on-line.
-    /// Activities are started and finished one at a time: a start asked for while another runs its
-    /// lifecycle waits until that one is done.
+    /// Activities are started and finished one at a time on the main thread: a start asked for while
+    /// another runs its lifecycle waits until that one is done.
     /// </summary>
     public static class DeviceScreen
     {
@@ -48,7 +51,8 @@ namespace Android.Device
         private static readonly List<string> toasts = new List<string>();
         private static readonly List<string> openedUrls = new List<string>();
         private static readonly List<string> logcat = new List<string>();
-        private static readonly Queue<Action> operations = new Queue<Action>();
+        private static MainThread mainThread = new MainThread();
+        [ThreadStatic]
         private static bool running;
 
         /// <summary>
@@ -74,6 +78,11 @@ namespace Android.Device
         public static DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
 
         /// <summary>
+        /// No callback runs or waits on the main thread.
+        /// </summary>
+        public static bool IsMainThreadIdle => mainThread.IsIdle;
+
+        /// <summary>
         /// Starts the app as Android does: makes its [Application] class, calls OnCreate, then opens
         /// the activity marked MainLauncher.
         /// </summary>
@@ -93,10 +102,12 @@ namespace Android.Device
         public static string DataFolder { get; set; }
 
         /// <summary>
-        /// A new device: nothing on screen or in the log, no shared preferences, on-line.
+        /// A new device: its own main thread, nothing on screen or in the log, no shared preferences,
+        /// on-line.
         /// </summary>
         public static void Reset()
         {
+            mainThread = new MainThread();
             Change(activities, list => list.Clear());
             Change(prompts, list => list.Clear());
             Change(toasts, list => list.Clear());
@@ -163,23 +174,33 @@ namespace Android.Device
             return line.Length;
         }
 
+        /// <summary>
+        /// Runs the work on the main thread (from another thread: posts it and waits for it, and
+        /// throws its failure there) and returns its result.
+        /// </summary>
+        public static T OnMainThread<T>(Func<T> work)
+        {
+            var result = default(T);
+            mainThread.Send(_ => result = work(), null);
+            return result;
+        }
+
         internal static void Run(Action operation)
         {
-            lock (operations)
+            if (!mainThread.IsCurrent)
             {
-                operations.Enqueue(operation);
-                if (running)
-                {
-                    return;
-                }
-
+                mainThread.Send(_ => Run(operation), null);
+            }
+            else if (running)
+            {
+                mainThread.Post(_ => Run(operation), null);
+            }
+            else
+            {
                 running = true;
                 try
                 {
-                    while (operations.Count > 0)
-                    {
-                        operations.Dequeue()();
-                    }
+                    operation();
                 }
                 finally
                 {
@@ -201,6 +222,78 @@ namespace Android.Device
             lock (list)
             {
                 change(list);
+            }
+        }
+
+        /// <summary>
+        /// Android's main thread (its looper): runs the callbacks posted to it one at a time, in
+        /// order, as the synchronization context of the code it runs, so the app's awaits come back
+        /// to it. A callback's uncaught failure goes to the log.
+        /// </summary>
+        private sealed class MainThread : SynchronizationContext
+        {
+            private readonly BlockingCollection<(SendOrPostCallback Callback, object State)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
+            private readonly Thread thread;
+            private int pending;
+
+            public MainThread()
+            {
+                thread = new Thread(Loop) { IsBackground = true, Name = "main" };
+                thread.Start();
+            }
+
+            public bool IsCurrent => Thread.CurrentThread == thread;
+
+            public bool IsIdle => Volatile.Read(ref pending) == 0;
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                Interlocked.Increment(ref pending);
+                queue.Add((d, state));
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                if (IsCurrent)
+                {
+                    d(state);
+                    return;
+                }
+
+                var done = new TaskCompletionSource<bool>();
+                Post(_ =>
+                {
+                    try
+                    {
+                        d(state);
+                        done.SetResult(true);
+                    }
+                    catch (Exception exception)
+                    {
+                        done.SetException(exception);
+                    }
+                }, null);
+                done.Task.GetAwaiter().GetResult();
+            }
+
+            private void Loop()
+            {
+                SetSynchronizationContext(this);
+                foreach (var (callback, state) in queue.GetConsumingEnumerable())
+                {
+                    try
+                    {
+                        callback(state);
+                    }
+                    catch (Exception exception)
+                    {
+                        WriteLog($"E/AndroidRuntime: {exception}");
+                    }
+                    finally
+                    {
+                        Interlocked.Decrement(ref pending);
+                    }
+                }
             }
         }
     }

@@ -23,12 +23,19 @@ namespace MvvmCross.Navigation
     {
         private readonly IMvxViewPresenter presenter;
         private readonly IMvxIoCProvider iocProvider;
+        private static int showing;
 
         public MvxNavigationService(IMvxViewPresenter presenter, IMvxIoCProvider iocProvider)
         {
             this.presenter = presenter;
             this.iocProvider = iocProvider;
         }
+
+        /// <summary>
+        /// The navigations whose view model is still being initialized or shown (the device
+        /// stand-in waits for them).
+        /// </summary>
+        public static int Showing => showing;
 
         public Task<bool> Navigate(Type viewModelType, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
             => Show(Load(viewModelType, null), presentationBundle);
@@ -92,8 +99,16 @@ namespace MvvmCross.Navigation
 
         private async Task<bool> Show(Task<IMvxViewModel> loading, IMvxBundle presentationBundle)
         {
-            var request = new MvxViewModelInstanceRequest(await loading) { PresentationValues = presentationBundle?.Data };
-            return await presenter.Show(request);
+            Interlocked.Increment(ref showing);
+            try
+            {
+                var request = new MvxViewModelInstanceRequest(await loading) { PresentationValues = presentationBundle?.Data };
+                return await presenter.Show(request);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref showing);
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Android.Device;
+using PrilaVik.Mobile.Core.ViewModels.Account;
 using PrilaVik.Tests.Server;
 
 namespace PrilaVik.Tests.Jobs
@@ -34,15 +35,24 @@ namespace PrilaVik.Tests.Jobs
         public static async Task<App> Start(bool signIn = false, params string[] serverSettings)
         {
             var app = new App(serverSettings);
-            await app.Device.Start();
-            await app.Device.Tap("SignInCommand");
-            await app.Device.Answer("0", app.Address);
-            if (signIn)
+            try
             {
-                await app.SignIn(Mobile, Password);
-            }
+                await app.Device.Start();
+                await app.Device.Tap("SignInCommand");
+                await app.Device.Answer("0", app.Address);
+                await app.Until(() => app.Device.ViewModel is SignInViewModel);
+                if (signIn)
+                {
+                    await app.SignIn(Mobile, Password);
+                }
 
-            return app;
+                return app;
+            }
+            catch
+            {
+                app.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
@@ -53,6 +63,20 @@ namespace PrilaVik.Tests.Jobs
             await Device.Type("UserName", mobile);
             await Device.Type("Password", password);
             await Device.Tap("SignInCommand");
+        }
+
+        /// <summary>
+        /// Waits, up to ten seconds, until the app shows what the condition looks for.
+        /// </summary>
+        public async Task Until(Func<bool> condition)
+        {
+            for (var tries = 0; !condition() && tries < 100; tries++)
+            {
+                await Task.Delay(100);
+                await Device.WaitUntilIdle();
+            }
+
+            Assert.True(condition(), Device.Screen());
         }
 
         public void Dispose() => Server.Dispose();

@@ -25,5 +25,10 @@ namespace PrilaVik.Mobile.Core.Services.Interfaces
         string TermsOfUseUrl { get; }
         
         Task LoadRemoteSettings();
+
+        /// <summary>
+        /// Stores the domain when its server's settings load; false for an empty or unreachable one.
+        /// </summary>
+        Task<bool> ChangeDomain(string domain);
     }
 }

@@ -9,6 +9,7 @@ using PrilaVik.Mobile.Core.Services.Constants;
 using PrilaVik.Mobile.Core.Services.Interfaces;
 using PrilaVik.Mobile.Core.ViewModels.Base;
 using PrilaVik.Mobile.Core.ViewModels.Menu;
+using PrilaVik.Mobile.Core.ViewModels.Settings;
 
 namespace PrilaVik.Mobile.Core.ViewModels.Account
 {
@@ -139,6 +140,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Account
 
         private async Task ChangeDomain()
         {
+            AskDomain(() => this.navigationService.Navigate(typeof(PreloadViewModel)));
         }
     }
 }

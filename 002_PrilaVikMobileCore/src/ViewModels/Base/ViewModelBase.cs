@@ -410,8 +410,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
         
         /// <summary>
         /// The alert texts are fetched from the site messages, each with a built-in default. They
-        /// must load here, before DisplayOfflinePopup or DisplayDataErrorPopup is used, or those
-        /// alerts show null text.
+        /// load here; until then DisplayOfflinePopup and DisplayDataErrorPopup show the defaults.
         /// </summary>
         public override async Task Initialize()
         {
@@ -493,8 +492,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
 
         public void DisplayOfflinePopup()
         {
-            // This depends on Initialize having already loaded the title and description.
-            platformService.DisplayNoResultAlert(noConnectionMessageTitle, noConnectionMessageDescription, LocalizationConstants.Keyword.OK.Localized());
+            platformService.DisplayNoResultAlert(noConnectionMessageTitle ?? SiteMessageConstants.DefaultMobileAppAlertNoInternet, noConnectionMessageDescription ?? SiteMessageConstants.DefaultMobileAppAlertNoInternetDescription, LocalizationConstants.Keyword.OK.Localized());
         }
 
         public async Task DisplayCameraAccessAlert()
@@ -520,7 +518,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
         public void DisplayDataErrorPopup()
         {
             platformService.DisplayNoResultAlert(LocalizationConstants.Keyword.Error.Localized(), 
-                serverCommunicationErrorMessage, LocalizationConstants.Keyword.OK.Localized());
+                serverCommunicationErrorMessage ?? SiteMessageConstants.DefaultMobileAppAlertCommunicationError, LocalizationConstants.Keyword.OK.Localized());
         }
         
         /// <summary>
@@ -533,6 +531,32 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
                 ex.Message + "\n" + ex.StackTrace, LocalizationConstants.Keyword.OK.Localized());
         }
         
+        /// <summary>
+        /// Asks for the server's address: one whose server answers is stored and domainChanged runs;
+        /// an empty or unreachable one is refused with an alert.
+        /// </summary>
+        protected void AskDomain(Func<Task> domainChanged)
+        {
+            RefreshOnlineStatus();
+            if (IsOffline)
+            {
+                DisplayOfflinePopup();
+                return;
+            }
+
+            platformService.DisplayTextFieldAlert(LocalizationConstants.Keyword.ChangeDomain.Localized(), null, LocalizationConstants.Keyword.OK.Localized(), LocalizationConstants.Keyword.Cancel.Localized(), async domain =>
+            {
+                if (await appConfigurationService.ChangeDomain(domain))
+                {
+                    await domainChanged();
+                }
+                else
+                {
+                    platformService.DisplayNoResultAlert(LocalizationConstants.Keyword.InvalidDomain.Localized(), LocalizationConstants.Keyword.DomainWebsiteNotResponding.Localized(), LocalizationConstants.Keyword.OK.Localized());
+                }
+            }, textFieldText: clientService.Host, isSecure: false);
+        }
+
         /// <summary>
         /// This logs the event, tracks it with the screen name and the URL, and then opens the URL.
         /// </summary>

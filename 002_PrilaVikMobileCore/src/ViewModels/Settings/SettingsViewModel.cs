@@ -6,6 +6,7 @@ using PrilaVik.Mobile.Core.Extensions;
 using PrilaVik.Mobile.Core.Services;
 using PrilaVik.Mobile.Core.Services.Constants;
 using PrilaVik.Mobile.Core.Services.Interfaces;
+using PrilaVik.Mobile.Core.ViewModels.Account;
 using PrilaVik.Mobile.Core.ViewModels.Menu;
 using PrilaVik.Mobile.Core.ViewModels.Base;
 using MvvmCross.Commands;
@@ -392,6 +393,9 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
 
                 // Clear User's Language
                 if (localizationService != null) { await localizationService.RemoveCurrentLanguage(); }
+
+                // The new domain's sign-in is offered on the landing screen.
+                AskDomain(() => navigationService.Navigate<LandingScreenViewModel, LandingScreenModelParameter>(new LandingScreenModelParameter { SelectedTabAfterSignIn = TabIndex.Account, SignInSelectionMode = SignInSelectionMode.Account }));
             }
         }
 
