@@ -33,20 +33,11 @@ namespace PrilaVik.Tests.Api
             }
         }
 
-        private class Tracker : ITrackingService
-        {
-            public readonly List<Exception> Exceptions = new List<Exception>();
-
-            public void TrackEvent(AnalyticsEvent analyticsEvent) { }
-
-            public void TrackException(Exception exception, IDictionary<string, string> properties = null) => Exceptions.Add(exception);
-        }
-
         [Fact]
         public async Task SessionServiceKeepsPreviousSessionWhenStoringThrows()
         {
             var client = DispatchProxy.Create<IClientService, FakeClient>();
-            var tracker = new Tracker();
+            var tracker = new PrilaVik.Tests.Server.Tracking();
             var service = new SessionService(client, null, tracker, null);
             var first = new Session { BearerToken = "a" };
 
@@ -61,7 +52,7 @@ namespace PrilaVik.Tests.Api
         [Fact]
         public async Task WebsiteServiceOffersEnglishAndVietnamese()
         {
-            var service = new WebsiteService(null, null, new Tracker(), null);
+            var service = new WebsiteService(null, null, new PrilaVik.Tests.Server.Tracking(), null);
 
             var languages = (await service.GetLanguages()).Languages;
 

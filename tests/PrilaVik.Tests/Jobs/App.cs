@@ -76,7 +76,7 @@ namespace PrilaVik.Tests.Jobs
                 await Device.WaitUntilIdle();
             }
 
-            Assert.True(condition(), Device.Screen());
+            Assert.True(condition(), Device.Screen() + string.Join("\n", DeviceScreen.Logcat) + string.Join("\n", Device.Traces));
         }
 
         public void Dispose() => Server.Dispose();
