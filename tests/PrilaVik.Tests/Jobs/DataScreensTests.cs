@@ -57,6 +57,9 @@ namespace PrilaVik.Tests.Jobs
             Assert.Equal(new[] { "Linh Tran", App.Mobile, "Gold" }, new[] { header.AccountTitle, header.GreetingText, header.SubtitleText });
             await device.Tap("FooterViewModel.TermsOfUseCommand");
             Assert.Equal("https://prilavik.example/terms", DeviceScreen.OpenedUrls.Last());
+            await device.Tap("OverflowMenuCommand");
+            await device.Answer(Keyword.ViewOnWebsite.Localized());
+            Assert.Equal(app.Address, DeviceScreen.OpenedUrls.Last());
 
             await device.TapRow(Actions, 4);
             await device.Answer("0");

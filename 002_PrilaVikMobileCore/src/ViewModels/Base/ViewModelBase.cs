@@ -564,7 +564,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
         {
             Logger.LogInfo("ViewOnWebsite {0} WebsitePath: {1} ", typeName, WebsitePath);
 
-            var url = string.Empty;
+            var url = WebsitePath == null ? null : new Uri(clientService.Url, WebsitePath).AbsoluteUri;
 
             if (url != null)
             {
