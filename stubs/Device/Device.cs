@@ -120,7 +120,7 @@ namespace Android.Device
             foreach (var viewModel in ViewModels)
             {
                 text.AppendLine(viewModel.GetType().Name);
-                Write(text, viewModel, "  ", 0, false, seen);
+                Write(text, viewModel, "  ", 0, 0, false, seen);
             }
 
             var tabs = Tabs;
@@ -403,9 +403,10 @@ namespace Android.Device
         /// <summary>
         /// Writes the app's public properties of the object: its values (on one line for a list
         /// row) and commands, then below them the view model's app objects and the lists, two
-        /// levels deep; an app object written before is only named.
+        /// lists deep (so the cells of an app object's sections too); an app object written before
+        /// is only named.
         /// </summary>
-        private static void Write(StringBuilder text, object source, string indent, int depth, bool row, HashSet<object> seen)
+        private static void Write(StringBuilder text, object source, string indent, int depth, int lists, bool row, HashSet<object> seen)
         {
             seen.Add(source);
             var values = new List<string>();
@@ -431,7 +432,7 @@ namespace Android.Device
                 {
                     values.Add($"{property.Name}: {Show(value)}");
                 }
-                else if (value is IEnumerable list && depth < 2)
+                else if (value is IEnumerable list && lists < 2)
                 {
                     var items = list.Cast<object>().ToList();
                     below.AppendLine($"{indent}{property.Name} ({items.Count})");
@@ -440,7 +441,7 @@ namespace Android.Device
                         below.Append($"{indent}  {index}:");
                         if (IsApp(items[index]))
                         {
-                            Write(below, items[index], indent + "    ", depth + 1, true, seen);
+                            Write(below, items[index], indent + "    ", depth + 1, lists + 1, true, seen);
                         }
                         else
                         {
@@ -455,7 +456,7 @@ namespace Android.Device
                 else if (IsApp(value) && depth == 0)
                 {
                     below.AppendLine($"{indent}{property.Name}:");
-                    Write(below, value, indent + "  ", depth + 1, false, seen);
+                    Write(below, value, indent + "  ", depth + 1, lists, false, seen);
                 }
             }
 

@@ -48,6 +48,7 @@ namespace PrilaVik.Tests.Jobs
             Assert.Equal(Errors(Keyword.MobileRequiredMessage, Keyword.PasswordRequiredMessage, null, null), await Done(app));
             Assert.Equal(Errors(null, Keyword.PasswordLengthNotMatchMessage, null, null), await Done(app, "0901234567", "abc", "abc"));
             Assert.Equal(Errors(null, Keyword.PasswordNotMatchMessage, Keyword.PasswordNotMatchMessage, null), await Done(app, null, "abcdef", "abcdeg"));
+            Assert.Contains($"Value: \"abcdeg\", Prefix: null, CharactersLimit: 0, IsValid: False, DefaultErrorMessage: null, ErrorMessage: \"{Keyword.PasswordNotMatchMessage.Localized()}\"", app.Device.Screen());
             await Done(app, null, null, "abcdef");
             Assert.Equal(Keyword.MobileExisted.Localized(), app.Device.Prompt.Message);
             await app.Device.Answer("0");
