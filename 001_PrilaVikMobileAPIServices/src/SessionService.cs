@@ -65,6 +65,7 @@ namespace PrilaVik.Mobile.API.Services
         {
             try
             {
+                (await this.Client.SendAsync(HttpMethod.Post, "api/auth/password-reset", new { UserName = userName })).EnsureSuccessStatusCode();
                 this.Client.LoadSessionState();
                 return this.currentSession;
             }

@@ -144,6 +144,18 @@ api.MapPost("/auth/refresh", (TokenRequest request) =>
         ? Issue(grant)
         : Results.Unauthorized());
 
+// Where a mail or SMS gateway would send the reset message.
+api.MapPost("/auth/password-reset", (PasswordReset request) =>
+{
+    if (FindCustomer(request.UserName) is not JsonObject customer)
+    {
+        return Results.NotFound();
+    }
+
+    Console.WriteLine($"Password reset message for {request.UserName}: sent to {(string)customer["Email"] ?? (string)customer["Mobile"]}");
+    return Results.NoContent();
+});
+
 api.MapPost("/auth/logout", (TokenRequest request) =>
 {
     grants.RemoveAll(g => g.RefreshToken == request.RefreshToken);
@@ -253,3 +265,4 @@ record ChangePassword(string Mobile, string OriginalPassword, string NewPassword
 record CodeRequest(string SendVia, int MethodType);
 record SignIn(string UserName, string Password);
 record TokenRequest(string RefreshToken);
+record PasswordReset(string UserName);

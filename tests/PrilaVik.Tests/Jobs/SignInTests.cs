@@ -27,12 +27,17 @@ namespace PrilaVik.Tests.Jobs
             using var app = await App.Start();
             var device = app.Device;
             var signIn = Assert.IsAssignableFrom<SignInViewModel>(device.ViewModel);
-            await device.Type("UserName", App.Mobile);
+            foreach (var userName in new[] { "0900000000", App.Mobile })
+            {
+                await device.Type("UserName", userName);
+                await device.Tap("ResetPasswordCommand");
+                Assert.Equal(userName, Assert.IsType<ResetPasswordViewModel>(device.ViewModel).UserName);
+                await device.Tap("ResetPasswordCommand");
+                await device.Back();
+            }
+
+            Assert.Equal(new[] { $"Password reset message for {App.Mobile}" }, app.Server.Output.Where(line => line.StartsWith("Password reset")).Select(line => line.Split(':')[0]));
             Assert.False(signIn.SignInButtonEnabled);
-            await device.Tap("ResetPasswordCommand");
-            Assert.Equal(App.Mobile, Assert.IsType<ResetPasswordViewModel>(device.ViewModel).UserName);
-            await device.Tap("ResetPasswordCommand");
-            await device.Back();
             await device.Tap("SignUpCommand");
             Assert.IsType<SignUpViewModel>(device.ViewModel);
             await device.Back();

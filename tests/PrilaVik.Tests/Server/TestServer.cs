@@ -70,11 +70,19 @@ namespace PrilaVik.Tests.Server
         /// <summary>
         /// The last verification code the server printed for the number.
         /// </summary>
-        public string CodeSentTo(string mobile)
+        public string CodeSentTo(string mobile) => Output.Last(line => line.StartsWith($"Verification code for {mobile} ")).Split(' ').Last();
+
+        /// <summary>
+        /// The lines the server has printed so far.
+        /// </summary>
+        public IReadOnlyList<string> Output
         {
-            lock (output)
+            get
             {
-                return output.Last(line => line != null && line.StartsWith($"Verification code for {mobile} ")).Split(' ').Last();
+                lock (output)
+                {
+                    return output.Where(line => line != null).ToList();
+                }
             }
         }
 
