@@ -11,7 +11,7 @@ namespace PrilaVik.Mobile.Core.Services
 {
     /// <summary>
     /// The server's address is the one the user stored; the policy links come from the server's
-    /// remote settings. Authentication and verification use the same host.
+    /// remote settings and are stored beside it. Authentication and verification use the same host.
     /// </summary>
     public class AppConfigurationService : IAppConfigurationService
     {
@@ -40,11 +40,11 @@ namespace PrilaVik.Mobile.Core.Services
         public string AppCenterSecretAndroid => null;
 
         /// <summary>
-        /// Null until LoadRemoteSettings has succeeded.
+        /// Null until LoadRemoteSettings has succeeded with the stored domain.
         /// </summary>
-        public string PrivacyPolicyUrl { get; private set; }
+        public string PrivacyPolicyUrl => localStorageService.Load(nameof(PrivacyPolicyUrl));
 
-        public string TermsOfUseUrl { get; private set; }
+        public string TermsOfUseUrl => localStorageService.Load(nameof(TermsOfUseUrl));
 
         /// <summary>
         /// Reads the settings of the server at the client's host. Throws when that server does not
@@ -57,8 +57,8 @@ namespace PrilaVik.Mobile.Core.Services
             response.EnsureSuccessStatusCode();
 
             var settings = JObject.Parse(await response.Content.ReadAsStringAsync());
-            PrivacyPolicyUrl = (string)settings["PrivacyPolicyUrl"];
-            TermsOfUseUrl = (string)settings["TermsOfUseUrl"];
+            localStorageService.Save(nameof(PrivacyPolicyUrl), (string)settings["PrivacyPolicyUrl"]);
+            localStorageService.Save(nameof(TermsOfUseUrl), (string)settings["TermsOfUseUrl"]);
         }
 
         /// <summary>

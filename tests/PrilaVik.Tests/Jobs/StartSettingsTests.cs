@@ -38,7 +38,7 @@ namespace PrilaVik.Tests.Jobs
         /// <summary>
         /// Job 1: the launch screen's links open the site its description names and an unreachable
         /// address is refused; the address taken leads to sign-in and opens the main screen at the
-        /// next start.
+        /// next start, whose Account footer opens the server's privacy address.
         /// </summary>
         [Fact]
         public async Task FirstRunKeepsTheAddressForTheNextStart()
@@ -56,6 +56,9 @@ namespace PrilaVik.Tests.Jobs
             Assert.Equal(app.Server.Client.Host, Stored(SettingsViewModel.DomainKey));
             await Restart(app.Device);
             Assert.IsType<HomeViewModel>(app.Device.ViewModel);
+            await app.Device.Tap(Keyword.Account.Localized());
+            await app.Device.Tap("FooterViewModel.PrivacyPolicyCommand");
+            Assert.Equal("https://prilavik.example/privacy", DeviceScreen.OpenedUrls.Last());
         }
 
         /// <summary>
