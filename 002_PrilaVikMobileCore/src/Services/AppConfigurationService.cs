@@ -40,7 +40,8 @@ namespace PrilaVik.Mobile.Core.Services
         public string AppCenterSecretAndroid => null;
 
         /// <summary>
-        /// Null until LoadRemoteSettings has succeeded with the stored domain.
+        /// Null until LoadRemoteSettings has succeeded; the links it loaded last are read from local
+        /// storage, so a later start offers them too.
         /// </summary>
         public string PrivacyPolicyUrl => localStorageService.Load(nameof(PrivacyPolicyUrl));
 
