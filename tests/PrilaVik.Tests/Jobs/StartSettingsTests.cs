@@ -12,6 +12,7 @@ using PrilaVik.Mobile.Core.Services;
 using PrilaVik.Mobile.Core.Services.Constants;
 using PrilaVik.Mobile.Core.ViewModels;
 using PrilaVik.Mobile.Core.ViewModels.Account;
+using PrilaVik.Mobile.Core.ViewModels.Menu;
 using PrilaVik.Mobile.Core.ViewModels.Settings;
 using PrilaVik.Mobile.Droid;
 using PrilaVik.Tests.Server;
@@ -37,8 +38,9 @@ namespace PrilaVik.Tests.Jobs
 
         /// <summary>
         /// Job 1: the launch screen's links open the site its description names and an unreachable
-        /// address is refused; the address taken leads to sign-in and opens the main screen at the
-        /// next start, whose Account footer opens the server's privacy address.
+        /// address is refused; the address taken leads to sign-in, which the next start and the
+        /// Customer and Home tabs show until the user signs in; then the next start opens the main
+        /// screen, whose Account footer opens the server's privacy address.
         /// </summary>
         [Fact]
         public async Task FirstRunKeepsTheAddressForTheNextStart()
@@ -52,8 +54,18 @@ namespace PrilaVik.Tests.Jobs
             await device.Answer("0", "127.0.0.1:1");
             Assert.Equal(Keyword.DomainWebsiteNotResponding.Localized(), device.Prompt.Message);
 
-            using var app = await App.Start(true);
+            using var app = await App.Start();
             Assert.Equal(app.Server.Client.Host, Stored(SettingsViewModel.DomainKey));
+            await Restart(app.Device);
+            foreach (var tab in new[] { Keyword.Customer, Keyword.Home })
+            {
+                Assert.IsAssignableFrom<SignInViewModel>(app.Device.ViewModel);
+                await app.Device.Back();
+                Assert.IsType<MainViewModel>(app.Device.ViewModel);
+                await app.Device.Tap(tab.Localized());
+            }
+
+            await app.SignIn(App.Mobile, App.Password);
             await Restart(app.Device);
             Assert.IsType<HomeViewModel>(app.Device.ViewModel);
             await app.Device.Tap(Keyword.Account.Localized());

@@ -162,11 +162,11 @@ namespace PrilaVik.Mobile.Core.ViewModels.Menu
 
         public void ShowCustomerInformation(int tabId)
         {
-            // With no stored bearer token, sign-in opens first, and the customer screen is still
-            // requested right after.
+            // With no stored bearer token, sign-in opens instead of the customer screen.
             if (string.IsNullOrEmpty(secureStorageService.Load("bearerToken")))
             {
                 navigationService.Navigate<LoginInViewModel, AuthenticationParameter>(new AuthenticationParameter { SelectedTabAfterSignIn = TabIndex.Home });
+                return;
             }
             navigationService.Navigate<CustomerInformationViewModel>(MakeBundle(tabId));
         }
@@ -176,6 +176,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Menu
             if (string.IsNullOrEmpty(secureStorageService.Load("bearerToken")))
             {
                 navigationService.Navigate<LoginInViewModel, AuthenticationParameter>(new AuthenticationParameter { SelectedTabAfterSignIn = TabIndex.Home });
+                return;
             }
             navigationService.Navigate<HomeViewModel>(MakeBundle(tabId));
         }
