@@ -261,13 +261,25 @@ namespace PrilaVik.Mobile.Core.ViewModels
 
             if (isRequiredDataEntered)
             {
-                // Not awaited because it is async void. Done returns before verification and
-                // saving finish, and exceptions from DoSaveAction do not reach the command.
-                DoSaveAction();
+                // Awaited, so the command stays busy until verification and saving finish; a
+                // failure is tracked and shown, and the loading state is cleared.
+                try
+                {
+                    await DoSaveAction();
+                }
+                catch (Exception exception)
+                {
+                    trackingService.TrackException(exception);
+                    DisplayDataErrorPopup();
+                }
+                finally
+                {
+                    IsLoading = false;
+                }
             }
         }
 
-        private async void DoSaveAction()
+        private async Task DoSaveAction()
         {
             // Uses the mobile number from the incoming parameter to look up the customer whose
             // phone gets the code.

@@ -291,13 +291,21 @@ namespace PrilaVik.Mobile.Core.ViewModels
 
             if (isRequiredDataEntered)
             {
-                // DoSaveAction is async void, so Done finishes before the save and its exceptions
-                // are not seen by the command.
-                DoSaveAction();
+                // Awaited, so the command stays busy until the save finishes; a failure of the
+                // lookups or of the verification is tracked and shown.
+                try
+                {
+                    await DoSaveAction();
+                }
+                catch (Exception exception)
+                {
+                    trackingService.TrackException(exception);
+                    DisplayDataErrorPopup();
+                }
             }
         }
 
-        private async void DoSaveAction()
+        private async Task DoSaveAction()
         {
             CustomerByMobileQueryParameters parameter = new CustomerByMobileQueryParameters
             {

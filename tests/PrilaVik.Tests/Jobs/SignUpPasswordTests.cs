@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Android.Device;
 using PrilaVik.Mobile.API.Models;
 using PrilaVik.Mobile.Core.Services;
@@ -24,7 +25,8 @@ namespace PrilaVik.Tests.Jobs
         {
             using var app = await App.Start();
             await app.Device.Tap("SignUpCommand");
-            await Done(app, NewMobile, "abcdef", "abcdef", "Lan Pham");
+            await DoneTwice(app, NewMobile, "abcdef", "abcdef", "Lan Pham");
+            Assert.Single(app.Server.Output, line => line.StartsWith($"Verification code for {NewMobile} "));
             var first = app.Server.CodeSentTo(NewMobile);
             await app.Device.Tap("GetCodeCommand");
             await EnterCode(app, first);
@@ -69,7 +71,8 @@ namespace PrilaVik.Tests.Jobs
         public async Task ChangePasswordWithTheSentCodeReplacesThePassword()
         {
             using var app = await OpenChangePassword();
-            await Done(app, App.Password, "newpass1", "newpass1");
+            await DoneTwice(app, App.Password, "newpass1", "newpass1");
+            Assert.Single(app.Server.Output, line => line.StartsWith($"Verification code for {App.Mobile} "));
             await EnterCode(app, app.Server.CodeSentTo(App.Mobile));
 
             Assert.Equal(Keyword.Success.Localized(), DeviceScreen.Toasts.Last());
@@ -118,6 +121,18 @@ namespace PrilaVik.Tests.Jobs
         /// </summary>
         private static async Task<string[]> Done(App app, params string[] values)
         {
+            await Fill(app, values);
+            var sections = (ListViewGroupViewModel)app.Device.ViewModel.GetType().GetProperty("Sections").GetValue(app.Device.ViewModel);
+            await app.Device.Tap("DoneCommand");
+            return sections.SectionViewModels[0].Cells.Cast<BaseTextValidatableCellViewModel>()
+                .Select(cell => cell.IsValid ? null : cell.ErrorMessage).ToArray();
+        }
+
+        /// <summary>
+        /// Types the values into the form's cells in order (null skips one).
+        /// </summary>
+        private static async Task Fill(App app, string[] values)
+        {
             for (var index = 0; index < values.Length; index++)
             {
                 if (values[index] != null)
@@ -125,11 +140,23 @@ namespace PrilaVik.Tests.Jobs
                     await app.Device.Type(Cells + index + ".Value", values[index]);
                 }
             }
+        }
 
-            var sections = (ListViewGroupViewModel)app.Device.ViewModel.GetType().GetProperty("Sections").GetValue(app.Device.ViewModel);
-            await app.Device.Tap("DoneCommand");
-            return sections.SectionViewModels[0].Cells.Cast<BaseTextValidatableCellViewModel>()
-                .Select(cell => cell.IsValid ? null : cell.ErrorMessage).ToArray();
+        /// <summary>
+        /// Fills the form and taps Done twice quickly: the second tap comes before the first is
+        /// handled.
+        /// </summary>
+        private static async Task DoneTwice(App app, params string[] values)
+        {
+            await Fill(app, values);
+            var done = (ICommand)app.Device.ViewModel.GetType().GetProperty("DoneCommand").GetValue(app.Device.ViewModel);
+            DeviceScreen.OnMainThread(() =>
+            {
+                done.Execute(null);
+                done.Execute(null);
+                return 0;
+            });
+            await app.Device.WaitUntilIdle();
         }
 
         private static string[] Errors(params string[] keys) => keys.Select(key => key?.Localized()).ToArray();
