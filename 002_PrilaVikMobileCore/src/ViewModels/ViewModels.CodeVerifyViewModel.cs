@@ -230,11 +230,11 @@ namespace PrilaVik.Mobile.Core.ViewModels
 
             if (isRequiredDataEntered)
             {
-                DoSaveAction();
+                await DoSaveAction();
             }
         }
 
-        private async void DoSaveAction()
+        private async Task DoSaveAction()
         {
             IsLoading = true;
 
@@ -264,10 +264,15 @@ namespace PrilaVik.Mobile.Core.ViewModels
                         LocalizationConstants.Keyword.OK.Localized());
                 }
             }
+            catch (Exception exception)
+            {
+                // A failed check, such as a network failure, is tracked and shown; the screen stays
+                // open.
+                trackingService.TrackException(exception);
+                DisplayDataErrorPopup();
+            }
             finally
             {
-                // Reset in finally so the loading state clears even when the check throws. The
-                // exception still escapes this async void method.
                 IsLoading = false;
             }
         }
