@@ -445,20 +445,30 @@ namespace PrilaVik.Mobile.Core.ViewModels
             mobileViewModel.ValidateRequiredValue(mobileRequiredMessage);
 
             // Only the mobile cell is validated; the other fields are saved as entered.
-            // DoSaveAction is not awaited, so this task finishes before verification and saving
-            // do.
+            // DoSaveAction is awaited, so the command stays busy until verification and saving
+            // finish; a failure is tracked and shown, and the loading state is cleared.
             if (allChecked &= mobileViewModel.IsValid)
             {
-                DoSaveAction();
+                try
+                {
+                    await DoSaveAction();
+                }
+                catch (System.Exception exception)
+                {
+                    trackingService.TrackException(exception);
+                    DisplayDataErrorPopup();
+                }
+                finally
+                {
+                    IsLoading = false;
+                }
             }
         }
 
         /// <summary>
-        /// Looks up the customer by the entered mobile and sends the code to that customer's
-        /// Mobile. The user is saved only after verification. Because this method is async void,
-        /// its exceptions are not returned to SaveCustomer.
+        /// Sends the code to the entered mobile. The user is saved only after verification.
         /// </summary>
-        private async void DoSaveAction()
+        private async Task DoSaveAction()
         {
 
             var queryParameter = new API.Models.CustomerByMobileQueryParameters()
@@ -466,12 +476,12 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 Account = mobileViewModel.Value.Trim()
             };
 
-            // If no customer matches the entered number, response is null and SendVia is null.
+            // The code goes to the number entered, whether or not a customer holds it yet.
             var response = await dataService.GetCustomer(queryParameter);
 
             var param = new CodeVerifyParameter()
             {
-                SendVia = response?.Mobile,
+                SendVia = queryParameter.Account,
                 MethodType = 1
             };
 

@@ -168,7 +168,7 @@ namespace PrilaVik.Tests.Jobs
 
         /// <summary>
         /// Job 11: the Customer tab's barcode and points; the profile's status, points and coins,
-        /// and its edits saved after a verified code.
+        /// and its edits, a new mobile among them, saved after a code sent to that mobile.
         /// </summary>
         [Fact]
         public async Task CustomerCardAndProfile()
@@ -183,14 +183,15 @@ namespace PrilaVik.Tests.Jobs
             await device.TapRow(Actions, 0);
             var cells = Assert.IsType<CustomerViewModel>(device.ViewModel).Sections.SectionViewModels[1].Cells.Skip(1).Cast<BaseTextValidatableCellViewModel>();
             Assert.Equal(new[] { "Gold", $"{1250000:#,###}", "320" }, cells.Skip(4).Select(cell => cell.Value));
+            await device.Type("Sections.SectionViewModels.1.Cells.1.Value", "0987654321");
             await device.Type("Sections.SectionViewModels.1.Cells.2.Value", "Linh Tran Thi");
             await device.Type("Sections.SectionViewModels.1.Cells.3.Value", "34 River Road");
             await device.Tap("Sections.FooterViewModel.SaveCommand");
-            await device.Type("Sections.SectionViewModels.0.Cells.1.Value", app.Server.CodeSentTo(App.Mobile));
+            await device.Type("Sections.SectionViewModels.0.Cells.1.Value", app.Server.CodeSentTo("0987654321"));
             await device.Tap("DoneCommand");
 
             Assert.Equal(Keyword.Success.Localized(), DeviceScreen.Toasts.Last());
-            var customer = await app.Server.Data.GetCustomer(new CustomerByMobileQueryParameters { Account = App.Mobile });
+            var customer = await app.Server.Data.GetCustomer(new CustomerByMobileQueryParameters { Account = "0987654321" });
             Assert.Equal(new[] { "Linh Tran Thi", "34 River Road" }, new[] { customer.CusName, customer.Address });
         }
 
