@@ -538,11 +538,15 @@ namespace PrilaVik.Mobile.Core.ViewModels
         }
 
         /// <summary>
-        /// Passes the loaded Customer.Mobile, not the value in the mobile cell, so Customer must be
-        /// non-null. The result of the navigation is ignored.
+        /// Passes the loaded Customer.Mobile, not the value in the mobile cell; without a loaded
+        /// Customer nothing opens. The result of the navigation is ignored.
         /// </summary>
         public virtual async Task ChangePassword()
         {
+            if (Customer == null)
+            {
+                return;
+            }
 
             await navigationService.Navigate<ChangePasswordViewModel, ChangePasswordParameter, ChangePasswordResult>(new ChangePasswordParameter()
             {
