@@ -397,13 +397,12 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 IsBorderHidden = true
             };
 
-            // The "#,###" format forces no digits. 12345 shows "12,345", and both 0 and a null
-            // Amount show an empty string.
+            // 12345 shows "12,345", 0 shows "0", and a null Amount shows an empty string.
             pointsViewModel = new DefaultTextCellViewModel()
             {
                 KeyboardType = KeyboardType.Numbers,
                 Hint = LocalizationConstants.Keyword.Points.Localized(),
-                Value = string.Format("{0:#,###}", Customer?.Amount),
+                Value = string.Format("{0:#,##0}", Customer?.Amount),
                 IsValid = true,
                 IsEditable = false,
                 IsHalfScreen = true,
@@ -414,7 +413,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
             {
                 KeyboardType = KeyboardType.Numbers,
                 Hint = LocalizationConstants.Keyword.Coins.Localized(),
-                Value = string.Format("{0:#,###}", Customer?.Coin),
+                Value = string.Format("{0:#,##0}", Customer?.Coin),
                 IsValid = true,
                 IsEditable = false,
                 IsHalfScreen = true,

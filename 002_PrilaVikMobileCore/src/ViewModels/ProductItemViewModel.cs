@@ -46,10 +46,9 @@ namespace PrilaVik.Mobile.Core.ViewModels {
             // previous values.
             if(Product != null) {
                 this.NameDisplay = Product.Name;
-                // "#,###" groups thousands, so 12345 becomes "12,345" with the current culture's
-                // separator. Because every digit is optional, a Remain of 0 becomes an empty
-                // string.
-                this.QuantityDisplay = $"{Product.Remain:#,###}";
+                // "#,##0" groups thousands, so 12345 becomes "12,345" with the current culture's
+                // separator, and a Remain of 0 becomes "0".
+                this.QuantityDisplay = $"{Product.Remain:#,##0}";
             }
         }
     }
