@@ -222,8 +222,8 @@ namespace PrilaVik.Mobile.Core.ViewModels
 
         /// <summary>
         /// Looks up the customer by the account stored under "UserName". A null result sets
-        /// DoesDataLoadingFailed and leaves Sections as it was. Exceptions are tracked and not
-        /// rethrown.
+        /// DoesDataLoadingFailed and leaves Sections as it was. Exceptions are tracked, set
+        /// DoesDataLoadingFailed too and are not rethrown.
         /// </summary>
         public async Task LoadData()
         {
@@ -262,6 +262,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
             catch (System.Exception ex)
             {
                 trackingService.TrackException(ex);
+                DoesDataLoadingFailed = true;
             }
             finally
             {

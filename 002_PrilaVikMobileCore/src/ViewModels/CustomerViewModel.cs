@@ -265,6 +265,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
             catch (System.Exception ex)
             {
                 trackingService.TrackException(ex);
+                DoesDataLoadingFailed = true;
             }
             finally
             {
