@@ -94,7 +94,8 @@ namespace PrilaVik.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 8: showrooms; type-1 promotions counted in the header; a promotion's details.
+        /// Job 8: showrooms; type-1 promotions counted in the header, kept when the next page has
+        /// none with content; a promotion's details.
         /// </summary>
         [Fact]
         public async Task ShowroomsAndPromotions()
@@ -106,6 +107,8 @@ namespace PrilaVik.Tests.Jobs
             await device.Tap("CancelCommand");
             await device.TapRow(Actions, 2);
             var promotions = Assert.IsType<PromotionViewModel>(device.ViewModel);
+            await device.Scroll("ModelList");
+            Assert.Equal(16, promotions.ModelList.Count);
             Assert.All(promotions.ModelList, row => Assert.Equal(1, row.Promotion.Type));
             Assert.Equal($"{promotions.ModelList.Count} {Keyword.NewMessages.Localized().ToUpper()}", promotions.NavigationHeaderViewModel.SearchHint.Trim());
 

@@ -165,9 +165,13 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
             // handle no data or error getting data (list == null)
             if (list == null || list.Count == 0)
             {
-                // An empty page also clears the list already loaded, not just the new page.
-                NoSearchResultsFound = true;
-                CreateModelList(null);
+                // An empty first page shows the empty-results state; an empty later page keeps
+                // the rows already loaded.
+                if (CurrentPage == DefaultFirstPage || ModelList == null)
+                {
+                    NoSearchResultsFound = true;
+                    CreateModelList(null);
+                }
                 return;
             }
 
