@@ -322,8 +322,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
 
         /// <summary>
         /// This constructor resolves services from the IoC container, not from parameters. The
-        /// localization, tracking and local storage services are not set here, and
-        /// localizationService is fetched later on demand.
+        /// localization service is not set here; it is fetched later on demand.
         /// </summary>
         public ViewModelBase()
         {
@@ -339,6 +338,8 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
             websiteService = Mvx.IoCProvider.Resolve<IWebsiteService>();
             clientService = Mvx.IoCProvider.Resolve<IClientService>();
             appConfigurationService = Mvx.IoCProvider.Resolve<IAppConfigurationService>();
+            trackingService = Mvx.IoCProvider.Resolve<ITrackingService>();
+            localStorageService = Mvx.IoCProvider.Resolve<ILocalStorageService>();
         }
 
         /// <summary>
