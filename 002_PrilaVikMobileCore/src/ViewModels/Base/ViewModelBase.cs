@@ -632,7 +632,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
                 await navigationService.Navigate<AuthenticationParameter>(typeof(LoginInViewModel), new AuthenticationParameter()
                 {
                     SelectedTabAfterSignIn = tabIndex,
-                    WillNotReloadMainViewModelAfterSignIn = reloadMainView,
+                    WillNotReloadMainViewModelAfterSignIn = !reloadMainView,
                 });                
             }            
         }
