@@ -115,14 +115,15 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
 
                 var pageContentManagement = await contentConfigurationService.LoadAndPersistLiveContentManagement(PageContentType.Value);
 
-                await SetupLayoutPageContentManagment(pageContentManagement);
+                await SetupLayoutPageContentManagment(pageContentManagement, forceLoadWidgetContent);
             }
 
             catch (Exception ex)
             {
-                // Failures are tracked rather than rethrown, so callers such as Initialize and
-                // ViewAppearing see no exception.
+                // Failures are tracked and shown as a failed load rather than rethrown, so callers
+                // such as Initialize and ViewAppearing see no exception.
                 trackingService.TrackException(ex);
+                DoesDataLoadingFailed = true;
             }
             finally
             {
