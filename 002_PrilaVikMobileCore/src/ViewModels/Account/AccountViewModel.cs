@@ -363,8 +363,10 @@ namespace PrilaVik.Mobile.Core.ViewModels.Account
             }
             catch (Exception ex)
             {
-                // Failures are tracked, not rethrown, so callers never see them.
+                // Failures are tracked, not rethrown, so callers never see them. The state is
+                // forgotten, so the next reload updates the header again.
                 this.trackingService.TrackException(ex, null);
+                this.currentAccountState = default(AccountState);
             }
             finally
             {
