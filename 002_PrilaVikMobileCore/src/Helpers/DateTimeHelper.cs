@@ -188,8 +188,7 @@ namespace PrilaVik.Mobile.Core.Helpers
         }
 
         /// <summary>
-        /// End date for an int period code. It is not always inclusive. Codes 4, 5 and 7 return the
-        /// day after the period's last day, while 8 and 10 return the last day itself.
+        /// End date for an int period code: the period's last day itself.
         /// </summary>
         public static DateTime GetToDate(int dateType, DateTime? defaultDate = null)
         {
@@ -211,17 +210,17 @@ namespace PrilaVik.Mobile.Core.Helpers
                     r = DateTime.Today.AddDays(-1);
                     break;
                 case 4:
-                    // This returns next Monday, seven days after this week's Monday.
-                    r = StartOfWeek(DateTime.Today, DayOfWeek.Monday).AddDays(7);
+                    // This returns Sunday, six days after this week's Monday.
+                    r = StartOfWeek(DateTime.Today, DayOfWeek.Monday).AddDays(6);
                     break;
                 case 5:
-                    r = StartOfWeek(DateTime.Today.AddDays(-7), DayOfWeek.Monday).AddDays(7);
+                    r = StartOfWeek(DateTime.Today.AddDays(-7), DayOfWeek.Monday).AddDays(6);
                     break;
                 case 7:
-                    // Adding the whole month length to the 1st gives the first day of the next
-                    // month. Example: March 1 + 31 days = April 1.
+                    // Subtracting 1 from the month length lands on the last day. Example: March 1 +
+                    // 30 days = March 31.
                     r = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1)
-                        .AddDays(DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month));
+                        .AddDays(DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month) - 1);
                     break;
                 case 8:
                     // The year and month are both taken from the shifted date, so January gives
@@ -269,14 +268,14 @@ namespace PrilaVik.Mobile.Core.Helpers
                     r = DateTime.Today.AddDays(-1);
                     break;
                 case "tw":
-                    r = StartOfWeek(DateTime.Today, DayOfWeek.Monday).AddDays(7);
+                    r = StartOfWeek(DateTime.Today, DayOfWeek.Monday).AddDays(6);
                     break;
                 case "lw":
                     r = StartOfWeek(DateTime.Today.AddDays(-7), DayOfWeek.Monday).AddDays(6);
                     break;
                 case "tm":
                     r = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1)
-                        .AddDays(DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month));
+                        .AddDays(DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month) - 1);
                     break;
                 case "lm":
                     var l = DateTime.Today.AddMonths(-1);

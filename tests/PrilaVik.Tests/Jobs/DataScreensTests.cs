@@ -198,12 +198,18 @@ namespace PrilaVik.Tests.Jobs
             Assert.Equal(new[] { "Linh Tran Thi", "34 River Road" }, new[] { customer.CusName, customer.Address });
         }
 
+        /// <summary>
+        /// Weeks run from Monday to Sunday and months to their last day, whether asked for by key
+        /// or by code.
+        /// </summary>
         [Fact]
-        public void LastWeekRunsFromMondayToSunday()
+        public void WeeksAndMonthsEndOnTheirLastDay()
         {
             var monday = DateTimeHelper.StartOfWeek(DateTime.Today, DayOfWeek.Monday);
+            var lastOfMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1).AddDays(-1);
             Assert.Equal(monday.AddDays(-7), DateTimeHelper.GetFromDate("lw"));
-            Assert.Equal(monday.AddDays(-1), DateTimeHelper.GetToDate("lw"));
+            Assert.Equal(new DateTime?[] { monday.AddDays(-1), monday.AddDays(6), lastOfMonth }, new[] { "lw", "tw", "tm" }.Select(type => DateTimeHelper.GetToDate(type)));
+            Assert.Equal(new[] { monday.AddDays(-1), monday.AddDays(6), lastOfMonth }, new[] { 5, 4, 7 }.Select(type => DateTimeHelper.GetToDate(type)));
         }
     }
 }
