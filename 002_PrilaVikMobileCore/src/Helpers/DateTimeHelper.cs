@@ -471,27 +471,29 @@ namespace PrilaVik.Mobile.Core.Helpers
                 return n.ToString("#,##0.###");
             }
 
-            if (n >= -1000M)
+            // Negative values mirror the positive ones: -999 gives "-999", and -1,500 gives
+            // "-1.5K".
+            if (n > -1000M)
+            {
+                return n.ToString("#,##0.###");
+            }
+
+            if (n > -1000000M)
             {
                 return $"{n / 1000M:0.###}K";
             }
 
-            if (n >= -1000000M)
+            if (n > -1000000000M)
             {
                 return $"{n / 1000000M:0.###}M";
             }
 
-            if (n >= -1000000000M)
+            if (n > -1000000000000M)
             {
                 return $"{n / 1000000000M:0.###}B";
             }
 
-            if (n >= -1000000000000M)
-            {
-                return $"{n / 1000000000000M:0.###}T";
-            }
-
-            return n.ToString("#,##0.###");
+            return $"{n / 1000000000000M:#,##0.###}T";
         }
 
         /// <summary>

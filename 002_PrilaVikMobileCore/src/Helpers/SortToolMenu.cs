@@ -27,9 +27,9 @@ namespace PrilaVik.Mobile.Core.Helpers
             sortOrders = Enum.GetValues(typeof(T)).Cast<T>().ToList();
             CurrentSortOrder = selectedSortOrder;
             Items = GetDisplayOptions(sortOrders, selectedSortOrder);
-            // Placeholder only; GetDisplayOptions already set the entry holding the selected order
-            // when one matched.
-            currentDisplayOption = Items[0];
+            // GetDisplayOptions has set the entry holding the selected order when one matched;
+            // otherwise the first entry is used.
+            currentDisplayOption = currentDisplayOption ?? Items[0];
         }
 
         public SortToolMenu(List<T> sortOrders, T selectedSortOrder)
@@ -37,7 +37,7 @@ namespace PrilaVik.Mobile.Core.Helpers
             this.sortOrders = sortOrders;
             CurrentSortOrder = selectedSortOrder;
             Items = GetDisplayOptions(this.sortOrders, selectedSortOrder);
-            currentDisplayOption = Items[0];
+            currentDisplayOption = currentDisplayOption ?? Items[0];
         }
 
         public T? CurrentSortOrder { get; protected set;}
