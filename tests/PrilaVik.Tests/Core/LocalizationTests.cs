@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using I18NPortable;
 using I18NPortable.Readers;
 using PrilaVik.Mobile.Core;
 using PrilaVik.Mobile.Core.Services;
+using PrilaVik.Mobile.Core.Services.Constants;
 
 namespace PrilaVik.Tests.Core
 {
@@ -42,6 +44,18 @@ namespace PrilaVik.Tests.Core
             i18n.Locale = "fr";
             Assert.Equal("en", i18n.Locale);
             Assert.NotNull(((string)null).Localized());
+        }
+
+        /// <summary>
+        /// Each batch of texts is counted by the number of texts it holds.
+        /// </summary>
+        [Fact]
+        public void QueryStringBatchesCountTheirOwnTexts()
+        {
+            var batches = LocalizationConstants.ToListQueryString(300, typeof(LocalizationConstants.Keyword));
+
+            Assert.True(batches.Count > 1);
+            Assert.Equal(LocalizationConstants.Count(typeof(LocalizationConstants.Keyword)), batches.Sum(batch => batch.Item2));
         }
     }
 }

@@ -35,8 +35,7 @@ namespace PrilaVik.Mobile.Core.Services.Constants
 
             foreach (FieldInfo fi in fieldInfos)
             {
-                // Incremented before the length check, so the value being read is already counted
-                // when a flush happens.
+                // Incremented before the length check, so a flush leaves out the value being read.
                 fieldIndex++;
 
                 // Every field must be non-null, because a null value throws here. Non-string
@@ -50,7 +49,7 @@ namespace PrilaVik.Mobile.Core.Services.Constants
                     // if it is not, keys is still empty here, and setting Length to -1 throws
                     // ArgumentOutOfRangeException.
                     keys.Length--;
-                    var data = Tuple.Create(keys.ToString(), fieldIndex);
+                    var data = Tuple.Create(keys.ToString(), fieldIndex - 1);
                     listOfWords.Add(data);
                     keys.Clear();
                     // The value that triggered the flush is appended next and opens the new batch,
