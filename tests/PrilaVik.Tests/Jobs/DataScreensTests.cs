@@ -13,6 +13,7 @@ using PrilaVik.Mobile.Core.ViewModels;
 using PrilaVik.Mobile.Core.ViewModels.Account;
 using PrilaVik.Mobile.Core.ViewModels.Base;
 using PrilaVik.Mobile.Core.ViewModels.Settings;
+using PrilaVik.Mobile.Droid;
 using static PrilaVik.Mobile.Core.Services.Constants.LocalizationConstants;
 
 namespace PrilaVik.Tests.Jobs
@@ -165,8 +166,16 @@ namespace PrilaVik.Tests.Jobs
                 Assert.Equal(all.Count(date => date >= from && date <= to), orders.ModelList.Count);
             }
 
-            // No order is dated today.
+            // No order is dated today, and scrolling the empty list is harmless.
             Assert.True(orders.NoSearchResultsFound);
+            var list = (AbsListView)device.Activity.FindViewById(Resource.Id.lv_tabs);
+            DeviceScreen.OnMainThread(() =>
+            {
+                list.SmoothScrollToPosition(0);
+                return 0;
+            });
+            await device.WaitUntilIdle();
+            Assert.DoesNotContain(DeviceScreen.Logcat, line => line.StartsWith("E/AndroidRuntime"));
         }
 
         /// <summary>

@@ -58,15 +58,15 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
         }
 
         /// <summary>
-        /// The last visible position is compared with ModelList.Count before indexing, so -1 or an
-        /// out-of-range position never reaches the indexer. A null ModelList makes the comparison
+        /// The last visible position is checked against zero and ModelList.Count before indexing,
+        /// so -1 or an out-of-range position never reaches the indexer. A null ModelList makes the comparison
         /// false, and nothing runs.
         /// </summary>
         private async void ListViewOnScrollStateChanged(object sender, AbsListView.ScrollStateChangedEventArgs e)
         {
             var lastVisibleItem = View.FindViewById<SwipeToListView>(Resource.Id.lv_tabs).LastVisiblePosition;
 
-            if (lastVisibleItem < ViewModel?.ModelList?.Count)
+            if (lastVisibleItem >= 0 && lastVisibleItem < ViewModel?.ModelList?.Count)
             {
                 await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[lastVisibleItem]);
             }

@@ -65,8 +65,9 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
                 var position = View.FindViewById<MvxListView>(Resource.Id.listView).LastVisiblePosition;
 
                 // Skipped when the list or the view model is null, since the lifted comparison is
-                // then false. It is also skipped when the position is past the loaded items.
-                if (position < ViewModel?.ModelList?.Count)
+                // then false. It is also skipped when no row is shown (-1) or the position is past
+                // the loaded items.
+                if (position >= 0 && position < ViewModel?.ModelList?.Count)
                 {
                     await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[position]);
                 }

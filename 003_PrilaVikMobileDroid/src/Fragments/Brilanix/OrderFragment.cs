@@ -61,14 +61,14 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
 
         /// <summary>
         /// When scrolling stops or starts, the last visible order is sent to AppearingCommand. A
-        /// position below zero or at or past ModelList.Count is skipped, and so is the case where
-        /// ModelList is null.
+        /// position below zero (no row shown) or at or past ModelList.Count is skipped, and so is
+        /// the case where ModelList is null.
         /// </summary>
         private async void ListViewOnScrollStateChanged(object sender, AbsListView.ScrollStateChangedEventArgs e)
         {
             var lastVisibleItem = View.FindViewById<MvxListView>(Resource.Id.lv_tabs).LastVisiblePosition;
 
-            if (lastVisibleItem < ViewModel?.ModelList?.Count)
+            if (lastVisibleItem >= 0 && lastVisibleItem < ViewModel?.ModelList?.Count)
             {
                 await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[lastVisibleItem]);
             }

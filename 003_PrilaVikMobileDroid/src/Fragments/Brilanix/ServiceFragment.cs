@@ -58,8 +58,8 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
 
         /// <summary>
         /// Passes the last visible entry to AppearingCommand on every scroll state change. A
-        /// position of -1 or one at or past the list's count is skipped, and so is the case where
-        /// ModelList is null, because the lifted comparison is then false.
+        /// position of -1 (no row shown) or one at or past the list's count is skipped, and so is
+        /// the case where ModelList is null, because the lifted comparison is then false.
         /// </summary>
         private async void ListViewOnScrollStateChanged(object sender, AbsListView.ScrollStateChangedEventArgs e)
         {
@@ -67,7 +67,7 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
             // must still have a view when a scroll event arrives.
             var lastVisibleItem = View.FindViewById<MvxListView>(Resource.Id.lv_tabs).LastVisiblePosition;
 
-            if (lastVisibleItem < ViewModel?.ModelList?.Count)
+            if (lastVisibleItem >= 0 && lastVisibleItem < ViewModel?.ModelList?.Count)
             {
                 await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[lastVisibleItem]);
             }

@@ -55,9 +55,9 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
         {
                 var position = View.FindViewById<MvxListView>(Resource.Id.listView).LastVisiblePosition;
 
-                // A null list or view model makes the comparison false, so nothing runs. A
-                // position beyond the loaded items is skipped too.
-                if (position < ViewModel?.ModelList?.Count)
+                // A null list or view model makes the comparison false, so nothing runs. No row
+                // shown (-1) or a position beyond the loaded items is skipped too.
+                if (position >= 0 && position < ViewModel?.ModelList?.Count)
                 {
                     await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[position]);
                 }
