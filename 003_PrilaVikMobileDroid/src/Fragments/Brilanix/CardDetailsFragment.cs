@@ -64,9 +64,8 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
                 var cardDetailsItemViewModel = item.ViewModel as CardDetailsItemViewModel;
                 if (cardDetailsItemViewModel != null)
                 {
-                    // A raw layout id is used here rather than a Resource.Layout constant;
                     // convertView is not reused.
-                    view = (MvxFrameControl)GetBindableViewByTemplateId(null, item, parent, 2131427371);
+                    view = (MvxFrameControl)GetBindableViewByTemplateId(null, item, parent, Resource.Layout.item_card_details);
                     view.DataContext = item.ViewModel;
                     // If either code cannot be generated, the exception message is shown in
                     // barcodeMessage; when the barcode fails first, the QR step is skipped.

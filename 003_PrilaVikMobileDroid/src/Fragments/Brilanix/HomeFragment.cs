@@ -23,9 +23,9 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
         protected override int FragmentId => Resource.Layout.page_brilanix_home;
 
         /// <summary>
-        /// Raw resource id of the list view in page_brilanix_home.
+        /// Resource id of the list view in page_brilanix_home.
         /// </summary>
-        protected override int ListViewId => 2131231018;
+        protected override int ListViewId => Resource.Id.listView;
 
         private BaseDynamicContentListAdapter adapter;
 

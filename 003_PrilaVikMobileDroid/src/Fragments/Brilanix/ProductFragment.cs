@@ -42,7 +42,7 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
 
         private void SetupListView(View view)
         {
-            var listView = view.FindViewById<MvxListView>(2131230987);
+            var listView = view.FindViewById<MvxListView>(Resource.Id.listview);
             if (listView != null)
             {
                 listView.ScrollStateChanged += ListViewOnScrollStateChanged;
@@ -59,12 +59,12 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
         private async void ListViewOnScrollStateChanged(object sender, AbsListView.ScrollStateChangedEventArgs e)
         {
             // Assumes View is still attached; after the view is destroyed this throws.
-            var listView = View.FindViewById<MvxListView>(2131230987);
+            var listView = View.FindViewById<MvxListView>(Resource.Id.listview);
             var lastVisiblePosition = listView.LastVisiblePosition;
 
             // For example, with 20 items and last visible position 19 the command runs; a position
             // of 20 or more, such as a footer row, returns instead.
-            if (!(lastVisiblePosition < ViewModel?.ModelList?.Count))
+            if (lastVisiblePosition < 0 || !(lastVisiblePosition < ViewModel?.ModelList?.Count))
                 return;
 
             // ensure is the last item  

@@ -41,7 +41,7 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
 
         private void SetupListView(View view)
         {
-            var listView = view.FindViewById<SwipeToListView>(2131230987);
+            var listView = view.FindViewById<SwipeToListView>(Resource.Id.listview);
             if (listView != null)
             {
                 listView.ScrollStateChanged += ListViewOnScrollStateChanged;
@@ -59,12 +59,12 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
         /// </summary>
         private async void ListViewOnScrollStateChanged(object sender, AbsListView.ScrollStateChangedEventArgs e)
         {
-            var listView = View.FindViewById<MvxListView>(2131230987);
+            var listView = View.FindViewById<MvxListView>(Resource.Id.listview);
             var lastVisiblePosition = listView.LastVisiblePosition;
 
             // Also returns when ModelList or ViewModel is null, since the comparison is then
             // false.
-            if (!(lastVisiblePosition < ViewModel?.ModelList?.Count))
+            if (lastVisiblePosition < 0 || !(lastVisiblePosition < ViewModel?.ModelList?.Count))
                 return;
 
             // ensure is the last item  
