@@ -144,10 +144,11 @@ namespace PrilaVik.Mobile.Droid.Fragments.Base
                 if (OverflowMenuButton != null)
                 {
                     OverflowMenuButton.Visibility = value ? ViewStates.Visible : ViewStates.Gone;
-                    // Every true value adds another Click subscription, so repeated true sets make
-                    // one tap execute the command more than once.
+                    // The handler is taken off before it is added, so repeated true sets keep one
+                    // subscription and one tap executes the command once.
                     if (value)
                     {
+                        OverflowMenuButton.Click -= OverflowMenuHandler;
                         OverflowMenuButton.Click += OverflowMenuHandler;
                     }
                 }
