@@ -129,7 +129,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
         public async Task ShowShowroomDialog()
         {
             await navigationService.Close(this);
-            navigationService.Navigate<ShowroomDialogViewModel>();
+            await navigationService.Navigate<ShowroomDialogViewModel>();
         }
 
         /// <summary>

@@ -172,7 +172,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
 		public async Task ShowPromotionDialog()
 		{
 			await navigationService.Close(this);
-			navigationService.Navigate<PromotionDialogViewModel>();
+			await navigationService.Navigate<PromotionDialogViewModel>();
 		}
 	}
 }
