@@ -31,17 +31,17 @@ namespace PrilaVik.Mobile.Core.Extensions
                     htmlDocument.DocumentNode.PrependChild(headElement);
                 }
 
-                // Only the first meta element in the head is used, and a new one is created only
-                // when the head has none.
-                var metaElement = headElement.SelectSingleNode("meta");
+                // The head's viewport meta element is used, and a new one is created only when the
+                // head has none.
+                var metaElement = headElement.SelectSingleNode("meta[@name='viewport']");
                 if (metaElement == null)
                 {
                     metaElement = HtmlNode.CreateNode("<meta/>");
                     headElement.AppendChild(metaElement);
                 }
 
-                metaElement.Attributes.Add("name", "viewport");
-                metaElement.Attributes.Add("content", "width=device-width, initial-scale=1.0, shrink-to-fit=no");
+                metaElement.SetAttributeValue("name", "viewport");
+                metaElement.SetAttributeValue("content", "width=device-width, initial-scale=1.0, shrink-to-fit=no");
 
                 var bodyElement = htmlDocument.DocumentNode.SelectSingleNode("/html/body");
                 if (bodyElement == null)
