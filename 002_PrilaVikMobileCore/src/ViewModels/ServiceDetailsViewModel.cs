@@ -48,7 +48,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
             }
         }
 
-        protected override string ScreenName => AnalyticsConstants.ScreenNameCustomer;
+        protected override string ScreenName => AnalyticsConstants.ScreenNameService;
 
         public ServiceDetailsViewModel(IWebsiteService websiteService,
             IAppConfigurationService appConfigurationService,
