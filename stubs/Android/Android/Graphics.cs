@@ -134,6 +134,21 @@ namespace Android.Text
     }
 }
 
+namespace Android.Text.Method
+{
+    public interface IMovementMethod
+    {
+    }
+
+    /// <summary>
+    /// Lets taps reach a text's link spans; the device screen shows no spans.
+    /// </summary>
+    public class LinkMovementMethod : Java.Lang.Object, IMovementMethod
+    {
+        public static IMovementMethod Instance { get; } = new LinkMovementMethod();
+    }
+}
+
 namespace Android.Text.Style
 {
     public abstract class CharacterStyle : Java.Lang.Object

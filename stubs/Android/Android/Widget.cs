@@ -53,6 +53,16 @@ namespace Android.Widget
         public virtual string Hint { get; set; }
 
         /// <summary>
+        /// Text with spans; the device screen shows its characters.
+        /// </summary>
+        public virtual Android.Text.SpannableStringBuilder TextFormatted
+        {
+            set => Text = value?.ToString();
+        }
+
+        public virtual Android.Text.Method.IMovementMethod MovementMethod { get; set; }
+
+        /// <summary>
         /// The kind of text; a password variation is masked on the device screen.
         /// </summary>
         public virtual Android.Text.InputTypes InputType { get; set; }

@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Android.Device;
+using Android.Widget;
 using MvvmCross;
 using PrilaVik.Mobile.API.Services.Interfaces;
 using PrilaVik.Mobile.Core.Services;
@@ -10,6 +11,7 @@ using PrilaVik.Mobile.Core.Services.Constants;
 using PrilaVik.Mobile.Core.ViewModels;
 using PrilaVik.Mobile.Core.ViewModels.Account;
 using PrilaVik.Mobile.Core.ViewModels.Settings;
+using PrilaVik.Mobile.Droid;
 
 namespace PrilaVik.Tests.Jobs
 {
@@ -19,7 +21,8 @@ namespace PrilaVik.Tests.Jobs
         private static string Token => Mvx.IoCProvider.Resolve<ISecureStorageService>().Load("bearerToken");
 
         /// <summary>
-        /// Job 2: the sign-in screen's links, signing in, and signing out from the Account tab.
+        /// Job 2: the sign-in screen's information text and links, signing in, and signing out from
+        /// the Account tab.
         /// </summary>
         [Fact]
         public async Task SignsInAndOut()
@@ -27,6 +30,8 @@ namespace PrilaVik.Tests.Jobs
             using var app = await App.Start();
             var device = app.Device;
             var signIn = Assert.IsAssignableFrom<SignInViewModel>(device.ViewModel);
+            Assert.NotEmpty(signIn.InformationText);
+            Assert.Equal(signIn.InformationText, ((TextView)device.Activity.FindViewById(Resource.Id.informationText)).Text);
             foreach (var userName in new[] { "0900000000", App.Mobile })
             {
                 await device.Type("UserName", userName);

@@ -1,6 +1,7 @@
 using System;
 using Android.Graphics;
 using Android.Text;
+using Android.Text.Method;
 using Android.Text.Style;
 using Android.Widget;
 using PrilaVik.Mobile.Core;
@@ -111,6 +112,14 @@ namespace PrilaVik.Mobile.Droid.Fragments.Account
             ss.SetSpan(termsOfUseClickableSpan, informationText.IndexOf(termsOfUseText, StringComparison.OrdinalIgnoreCase), informationText.IndexOf(termsOfUseText, StringComparison.OrdinalIgnoreCase) + termsOfUseText.Length, SpanTypes.ExclusiveExclusive);
             // ExclusiveExclusive keeps text inserted at either edge outside the span.
             ss.SetSpan(new AlignmentSpanStandard(Android.Text.Layout.Alignment.AlignCenter), 0, informationText.Length, SpanTypes.ExclusiveExclusive);
+
+            // The link spans take taps only through a link movement method.
+            var informationTextView = View?.FindViewById<TextView>(Resource.Id.informationText);
+            if (informationTextView != null)
+            {
+                informationTextView.TextFormatted = ss;
+                informationTextView.MovementMethod = LinkMovementMethod.Instance;
+            }
         }
 
         void OnPrivacyPolicySelected()
