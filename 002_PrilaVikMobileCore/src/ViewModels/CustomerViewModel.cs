@@ -470,18 +470,10 @@ namespace PrilaVik.Mobile.Core.ViewModels
         /// </summary>
         private async Task DoSaveAction()
         {
-
-            var queryParameter = new API.Models.CustomerByMobileQueryParameters()
-            {
-                Account = mobileViewModel.Value.Trim()
-            };
-
             // The code goes to the number entered, whether or not a customer holds it yet.
-            var response = await dataService.GetCustomer(queryParameter);
-
             var param = new CodeVerifyParameter()
             {
-                SendVia = queryParameter.Account,
+                SendVia = mobileViewModel.Value.Trim(),
                 MethodType = 1
             };
 
