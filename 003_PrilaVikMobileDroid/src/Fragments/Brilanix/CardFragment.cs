@@ -59,8 +59,8 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
 
         /// <summary>
         /// The last visible position is checked against zero and ModelList.Count before indexing,
-        /// so -1 or an out-of-range position never reaches the indexer. A null ModelList makes the comparison
-        /// false, and nothing runs.
+        /// so -1 or an out-of-range position never reaches the indexer. A null ModelList makes the
+        /// comparison false, and nothing runs.
         /// </summary>
         private async void ListViewOnScrollStateChanged(object sender, AbsListView.ScrollStateChangedEventArgs e)
         {
