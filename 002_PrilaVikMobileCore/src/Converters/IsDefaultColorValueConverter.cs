@@ -4,7 +4,7 @@ using MvvmCross.Plugin.Color;
 
 namespace PrilaVik.Mobile.Core.Converters
 {
-    public class IsDetfaultColorValueConverter : MvxColorValueConverter<bool>
+    public class IsDefaultColorValueConverter : MvxColorValueConverter<bool>
     {
         /// <summary>
         /// False gives the dark gray text color, and true gives the primary color.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace PrilaVik.Mobile.Core.Helpers
 {
-    public static class IListExtention
+    public static class IListExtensions
     {
         /// <summary>
         /// Runs the action on each element in list order; a null action throws on the first
