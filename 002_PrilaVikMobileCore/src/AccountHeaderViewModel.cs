@@ -84,13 +84,13 @@ namespace PrilaVik.Mobile.Core
 		/// IsAuthenticated is stored in this field. Assign through the property, because writing
 		/// the field directly skips the change notification that bindings rely on.
 		/// </summary>
-		private bool shouldPresentAuthenticationUI;
+		private bool isAuthenticated;
 		public bool IsAuthenticated
 		{
-			get { return shouldPresentAuthenticationUI; }
+			get { return isAuthenticated; }
 			set
 			{
-				shouldPresentAuthenticationUI = value;
+				isAuthenticated = value;
 				RaisePropertyChanged(() => IsAuthenticated);
 			}
 		}

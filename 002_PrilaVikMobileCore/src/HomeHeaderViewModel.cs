@@ -37,14 +37,14 @@ namespace PrilaVik.Mobile.Core
 			}
 		}
 
-		private string avataImage;
-		public string AvataImage
+		private string avatarImage;
+		public string AvatarImage
 		{
-			get { return avataImage; }
+			get { return avatarImage; }
 			set
 			{
-				avataImage = value;
-				RaisePropertyChanged(() => AvataImage);
+				avatarImage = value;
+				RaisePropertyChanged(() => AvatarImage);
 			}
 		}
 	}

@@ -46,7 +46,7 @@ namespace PrilaVik.Mobile.Core.Services
                     var storedStringData = Encoding.UTF8.GetString(byteData, 0, byteData.Length);
                     if (storedStringData != null)
                     {
-                        result = await DeserializeContentManegementString(storedStringData);
+                        result = await DeserializeContentManagementString(storedStringData);
                     }
                 }
                 return result;
@@ -67,10 +67,10 @@ namespace PrilaVik.Mobile.Core.Services
         {
             PageContentManagement result = null;
 
-            var responseString = await GetPageContentManagmentStringRepresentationForContentType(contentType).ConfigureAwait(true);
+            var responseString = await GetPageContentManagementStringRepresentationForContentType(contentType).ConfigureAwait(true);
             if (responseString != null)
             {
-                result = await DeserializeContentManegementString(responseString);
+                result = await DeserializeContentManagementString(responseString);
                 if (result != null)
                 {
                     await PersistContentManagementData(responseString, contentType);
@@ -108,10 +108,10 @@ namespace PrilaVik.Mobile.Core.Services
         {
             PageContentManagement result = null;
 
-            var responseString = await GetPageContentManagmentStringRepresentationForContentType(contentType).ConfigureAwait(true);
+            var responseString = await GetPageContentManagementStringRepresentationForContentType(contentType).ConfigureAwait(true);
             if (responseString != null)
             {
-                result = await DeserializeContentManegementString(responseString);
+                result = await DeserializeContentManagementString(responseString);
             }
 
             return result;
@@ -143,7 +143,7 @@ namespace PrilaVik.Mobile.Core.Services
         /// <summary>
         /// Other types yield an empty string, which deserializes to null.
         /// </summary>
-        private async Task<string> GetPageContentManagmentStringRepresentationForContentType(ContentType contentType)
+        private async Task<string> GetPageContentManagementStringRepresentationForContentType(ContentType contentType)
         {
             string responseString = string.Empty;
 
@@ -183,10 +183,10 @@ namespace PrilaVik.Mobile.Core.Services
         private async Task<PageContentManagement> GetDefaultLocalContentManagement(ContentType contentType)
         {
             var responseString = GetDefaultLocalContentManagementStringRepresentation(contentType);
-            return await DeserializeContentManegementString(responseString);
+            return await DeserializeContentManagementString(responseString);
         }
 
-        private async Task<PageContentManagement> DeserializeContentManegementString(string stringData)
+        private async Task<PageContentManagement> DeserializeContentManagementString(string stringData)
         {
             // Empty input is a normal "no data" case and returns null without being tracked.
             if (string.IsNullOrEmpty(stringData))

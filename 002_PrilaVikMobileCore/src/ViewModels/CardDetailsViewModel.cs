@@ -177,7 +177,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
 			this.UpdateDataSource(list);
 		}
 
-		private void CreateMessageViewModelIfNeeded()
+		private void CreateItemViewModelIfNeeded()
 		{
 			if (this.cardDetailsItemViewModel != null)
 			{
@@ -189,7 +189,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
 
 		public virtual void CreateViewModelsIfNeeded()
 		{
-			CreateMessageViewModelIfNeeded();
+			CreateItemViewModelIfNeeded();
 		}
 
 		public virtual void UpdateDataSource(MvvmCross.ViewModels.MvxObservableCollection<CellGroupViewModel> list)

@@ -205,7 +205,7 @@ namespace PrilaVik.Mobile.Core.ViewModels {
         /// <summary>
         /// Creates the item view model only once, so every later call keeps the existing instance.
         /// </summary>
-        private void CreateMessageViewModelIfNeeded() {
+        private void CreateItemViewModelIfNeeded() {
             if (promotionDetailsItemViewModel != null) {
                 return;
             }
@@ -213,7 +213,7 @@ namespace PrilaVik.Mobile.Core.ViewModels {
         }
 
         public virtual void CreateViewModelsIfNeeded() {
-            CreateMessageViewModelIfNeeded();
+            CreateItemViewModelIfNeeded();
         }
 
         public virtual void UpdateDataSource(MvxObservableCollection<CellGroupViewModel> list) {

@@ -174,7 +174,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
         /// Creates the item view model once. Later calls keep the existing instance, so the cell
         /// keeps its identity across reloads.
         /// </summary>
-        private void CreateMessageViewModelIfNeeded()
+        private void CreateItemViewModelIfNeeded()
         {
             if (serviceDetailsItemViewModel != null) return;
             serviceDetailsItemViewModel = new ServiceDetailsItemViewModel();
@@ -182,7 +182,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
 
         public virtual void CreateViewModelsIfNeeded()
         {
-            CreateMessageViewModelIfNeeded();
+            CreateItemViewModelIfNeeded();
         }
 
         #endregion

@@ -198,7 +198,7 @@ namespace PrilaVik.Mobile.Core.Services.Constants
             public static readonly string ReLocation = "Re-Location";
             public static readonly string Others = "Others";
             public static readonly string Indue = "Indue";
-            public static readonly string PercenSign = "%";
+            public static readonly string PercentSign = "%";
             public static readonly string All = "All";
             public static readonly string OneDayHrs = "24 hrs";
             public static readonly string TwoDayHrs = "48 hrs";

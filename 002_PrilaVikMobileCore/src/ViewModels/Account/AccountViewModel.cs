@@ -182,7 +182,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Account
             this.CreateAccountHeaderViewModelIfNeeded();
             // Both children must exist before ReloadAccountState, because its state setter and
             // text update write into the header.
-            this.CreateAccountFooterHeaderViewModelIfNeeded();
+            this.CreateAccountFooterViewModelIfNeeded();
 
             // Update UI state
             await this.ReloadAccountState();
@@ -300,12 +300,12 @@ namespace PrilaVik.Mobile.Core.ViewModels.Account
                 this.headerViewModel.AccountTitle = string.Empty;
                 // The unauthenticated description comes from a site message, with the second
                 // constant used as its default.
-                this.headerViewModel.NotSignedInfoText = await this.websiteService.GetSiteMessage(SiteMessageConstants.NameMobileAppAccountUnauthenticatedDescription, SiteMessageConstants.DefalutMobileAppAccountUnauthenticatedDescription);
+                this.headerViewModel.NotSignedInfoText = await this.websiteService.GetSiteMessage(SiteMessageConstants.NameMobileAppAccountUnauthenticatedDescription, SiteMessageConstants.DefaultMobileAppAccountUnauthenticatedDescription);
                 this.headerViewModel.SignInButtonText = LocalizationConstants.Keyword.SignIn.Localized();
             }
         }
 
-        private void CreateAccountFooterHeaderViewModelIfNeeded()
+        private void CreateAccountFooterViewModelIfNeeded()
         {
             if (this.footerViewModel != null)
             {
@@ -330,7 +330,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Account
         {
             // Covers calls from ReloadLocalization that can come before Initialize has created the
             // footer.
-            this.CreateAccountFooterHeaderViewModelIfNeeded();
+            this.CreateAccountFooterViewModelIfNeeded();
 
             this.footerViewModel.TermsOfUseText = LocalizationConstants.Keyword.TermsOfUse.Localized();
             this.footerViewModel.PrivacyPolicyText = LocalizationConstants.Keyword.PrivacyPolicy.Localized();

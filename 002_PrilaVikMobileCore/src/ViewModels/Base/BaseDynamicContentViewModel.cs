@@ -38,7 +38,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
         /// <summary>
         /// Overrides can set this to true; the shown code never reads it.
         /// </summary>
-        protected virtual bool ShouldHandlingQuickOrderQuickAction => false;
+        protected virtual bool ShouldHandleQuickOrderQuickAction => false;
 
         protected virtual ContentType? PageContentType => null;
         
@@ -115,7 +115,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
 
                 var pageContentManagement = await contentConfigurationService.LoadAndPersistLiveContentManagement(PageContentType.Value);
 
-                await SetupLayoutPageContentManagment(pageContentManagement, forceLoadWidgetContent);
+                await SetupLayoutPageContentManagement(pageContentManagement, forceLoadWidgetContent);
             }
 
             catch (Exception ex)
@@ -131,7 +131,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
             }
         }
 
-        protected async Task SetupLayoutPageContentManagment(PageContentManagement pageContentManagement, bool forceLoad = false)
+        protected async Task SetupLayoutPageContentManagement(PageContentManagement pageContentManagement, bool forceLoad = false)
         {
             DoesDataLoadingFailed = false;
             // A null page, null widget list or a list with no Widget entries counts as a failed

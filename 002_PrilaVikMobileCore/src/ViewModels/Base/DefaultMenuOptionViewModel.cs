@@ -133,7 +133,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
             }
         }
 
-        public bool ShouldPresentDiscloseIndicator
+        public bool ShouldPresentDisclosureIndicator
         {
             get
             {
@@ -142,7 +142,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
             set
             {
                 shouldPresentDiscloseIndicator = value;
-                RaisePropertyChanged(() => ShouldPresentDiscloseIndicator);
+                RaisePropertyChanged(() => ShouldPresentDisclosureIndicator);
             }
         }
     }

@@ -9,6 +9,6 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
     {
         public MvxCommand ButtonCommand { get; set; }
         public string Title { get; set; }
-        public bool IsEnable { get; set; }
+        public bool IsEnabled { get; set; }
     }
 }

@@ -500,8 +500,8 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
         {
             var cameraAccessAlertMessage = 
                 await websiteService.GetSiteMessage(
-                    SiteMessageConstants.NameMobileAppAlertCameraAcessDenied,
-                    SiteMessageConstants.DefaultMobileAppAlertCameraAcessDenied);
+                    SiteMessageConstants.NameMobileAppAlertCameraAccessDenied,
+                    SiteMessageConstants.DefaultMobileAppAlertCameraAccessDenied);
             
             var response = await this.platformService.DisplayAlertAsync(string.Empty,
                 cameraAccessAlertMessage,

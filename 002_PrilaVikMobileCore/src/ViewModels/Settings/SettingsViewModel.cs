@@ -309,7 +309,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
             {
                 PrimaryText = LocalizationConstants.Keyword.ClearCache.Localized(),
                 ActionLink = new MvxCommand(ClearDeviceCache),
-                ShouldPresentDiscloseIndicator = false,
+                ShouldPresentDisclosureIndicator = false,
                 Height = 60,
             });
 
@@ -317,7 +317,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
             {
                 PrimaryText = LocalizationConstants.Keyword.Languages.Localized(),
                 ActionLink = new MvxCommand(() => navigationService.Navigate(typeof(LanguagesViewModel))),
-                ShouldPresentDiscloseIndicator = true,
+                ShouldPresentDisclosureIndicator = true,
                 Height = 60
             });
 

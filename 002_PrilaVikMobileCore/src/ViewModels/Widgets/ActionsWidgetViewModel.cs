@@ -65,7 +65,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Widgets
                         PrimaryText = action.Title.Localized(),
                         ImagePath = action.Icon,
                         ActionLink = command,
-                        ShouldPresentDiscloseIndicator = action.Type == ActionType.Navigate
+                        ShouldPresentDisclosureIndicator = action.Type == ActionType.Navigate
                     });
                 }
             }
