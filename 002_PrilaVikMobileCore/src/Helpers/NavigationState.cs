@@ -9,34 +9,34 @@ namespace PrilaVik.Mobile.Core.Helpers
         /// <summary>
         /// Returns false and a null value when the key is absent.
         /// </summary>
-        public bool TryGetValue(string type, out dynamic value)
+        public bool TryGetValue(string key, out dynamic value)
         {
-            return base.TryGetValue(type, out value);
+            return base.TryGetValue(key, out value);
         }
 
         /// <summary>
         /// Overwrites an existing key instead of throwing as Add would on a duplicate.
         /// </summary>
-        public void Set(string type, dynamic value)
+        public void Set(string key, dynamic value)
         {
-            if (ContainsKey(type))
+            if (ContainsKey(key))
             {
-                this[type] = value;
+                this[key] = value;
             }
             else
             {
-                Add(type, value);
+                Add(key, value);
             }
         }
 
         /// <summary>
         /// A missing key is ignored, so removing twice is harmless.
         /// </summary>
-        public void Remove(string type)
+        public void Remove(string key)
         {
-            if (ContainsKey(type))
+            if (ContainsKey(key))
             {
-                base.Remove(type);
+                base.Remove(key);
             }
         }
     }

@@ -115,11 +115,11 @@ namespace PrilaVik.Mobile.Core.Helpers
         private List<IToolMenuItem> GetDisplayOptions(List<T> availableSortOrders, T selectedSortOrder)
         {
             // Groups keep the order in which their titles first appear in the list.
-            var groupsTitle = availableSortOrders.Select(SortOrderAttribute.GetSortOrderGroupTitle<T>).Distinct().ToList();
+            var groupTitles = availableSortOrders.Select(SortOrderAttribute.GetSortOrderGroupTitle<T>).Distinct().ToList();
 
             var displayOptions = new List<IToolMenuItem>();
 
-            foreach (var groupTitle in groupsTitle)
+            foreach (var groupTitle in groupTitles)
             {
                 var displayOption = new DisplayOption<T>
                 {

@@ -5,8 +5,8 @@ namespace PrilaVik.Mobile.Core.Services.Interfaces
     /// </summary>
     public interface INavigationState
     {
-        bool TryGetValue(string type, out object value);
-        void Set(string type, object value);
-        void Remove(string type);
+        bool TryGetValue(string key, out object value);
+        void Set(string key, object value);
+        void Remove(string key);
     }
 }

@@ -37,7 +37,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
         }
     }
 
-    public abstract class FilterBaseViewModel<FilterParameter> : ViewModelBase<FilterParameter> where FilterParameter : class
+    public abstract class FilterBaseViewModel<TParameter> : ViewModelBase<TParameter> where TParameter : class
     {
         private MvxObservableCollection<FilterValueViewModelCollection> _filters;
         private List<string> _allSelectedFilterValueIds;

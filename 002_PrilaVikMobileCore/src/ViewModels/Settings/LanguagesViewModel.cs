@@ -150,8 +150,8 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
                 if (languageCollectionModel?.Languages != null && languageCollectionModel.Languages.Count > 0)
                 {
                     // Index of the last cell, used to leave out its bottom divider.
-                    int totalLanguages = languageCollectionModel.Languages.Count - 1;
-                    MvxObservableCollection<LanguageCellViewModel> tempCollection = new MvxObservableCollection<LanguageCellViewModel>();
+                    int lastIndex = languageCollectionModel.Languages.Count - 1;
+                    MvxObservableCollection<LanguageCellViewModel> languageCells = new MvxObservableCollection<LanguageCellViewModel>();
 
                     Language currentLanguage = localizationService.GetCurrentLanguage();
                     // With no stored choice, the language whose code matches the active I18N
@@ -174,13 +174,13 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
                         // middle one both and the last only a top one. A single language gets
                         // neither.
                         if (i != 0) { languageCellViewModel.ShouldShowTopDivider = true; }
-                        if (i != totalLanguages) { languageCellViewModel.ShouldShowBottomDivider = true; }
+                        if (i != lastIndex) { languageCellViewModel.ShouldShowBottomDivider = true; }
 
-                        tempCollection.Add(languageCellViewModel);
+                        languageCells.Add(languageCellViewModel);
                     }
 
                     // The list is swapped in whole so the view is notified once.
-                    Languages = tempCollection;
+                    Languages = languageCells;
 
                     // Set the current language
                     SetupCurrentLanguage(currentLanguage);

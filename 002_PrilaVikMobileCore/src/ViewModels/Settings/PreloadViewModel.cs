@@ -58,7 +58,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
         {
             //We don't want the preload screen to display
             //the offline banner but the retry banner if the result
-            //of the DecideWhereToGo method is an exception
+            //of DecideWhatToPresentAsync is an exception
             DecideWhatToPresentAsync();
             // The decision is started without awaiting, so Initialize returns at once and
             // navigation happens later. Errors are caught inside DecideWhatToPresentAsync.
@@ -69,7 +69,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
         {
             try
             {
-                Profiler.Start("Core > PreloadViewModel > DecideWhereToGoAsync");
+                Profiler.Start("Core > PreloadViewModel > DecideWhatToPresentAsync");
 
                 IsLoading = true;
 
@@ -101,7 +101,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
             }
             finally
             {
-                Profiler.Stop("Core > PreloadViewModel > DecideWhereToGoAsync");
+                Profiler.Stop("Core > PreloadViewModel > DecideWhatToPresentAsync");
             }
         }
 

@@ -265,7 +265,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
                 {
                     // With the two cells here, the first gets only a bottom divider and the second
                     // only a top one.
-                    int rightLimit = section.Cells.Count - 1;
+                    int lastIndex = section.Cells.Count - 1;
                     for (int i = 0; i < section.Cells.Count; i++)
                     {
                         // Every cell must be a DefaultMenuOptionViewModel or subclass, or this
@@ -273,7 +273,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Settings
                         var cell = (DefaultMenuOptionViewModel)section.Cells[i];
 
                         if (i != 0) { cell.ShouldShowTopDivider = true; }
-                        if (i != rightLimit) { cell.ShouldShowBottomDivider = true; }
+                        if (i != lastIndex) { cell.ShouldShowBottomDivider = true; }
                     }
                 }
 
