@@ -201,7 +201,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
         private async Task ReloadData()
         {
             ModelList?.Clear();
-            CurrentPage = 1;
+            CurrentPage = DefaultFirstPage;
             await LoadData();
         }
 
@@ -209,7 +209,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
         {
             // The first page uses the full-screen loader. Later pages show only the bottom
             // spinner, so the rows already loaded stay visible.
-            if (CurrentPage == 1)
+            if (CurrentPage == DefaultFirstPage)
             {
                 IsLoading = true;
             }
@@ -229,7 +229,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 var queryParameters = new CardQueryParameters
                 {
                     Page = CurrentPage,
-                    PageSize = 16,
+                    PageSize = DefaultPageSize,
                     CusId = localStorageService.LoadGuid("UserID"),
 
                 };
@@ -247,7 +247,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 else
                 {
                     DisplayDataErrorPopup();
-                    if (CurrentPage == 1 && IsOffline)
+                    if (CurrentPage == DefaultFirstPage && IsOffline)
                     {
                         ShowOfflineMessage = true;
                     }

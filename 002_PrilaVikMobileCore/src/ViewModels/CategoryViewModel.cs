@@ -193,7 +193,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
         private async Task ReloadData()
         {
             ModelList?.Clear();
-            CurrentPage = 1;
+            CurrentPage = DefaultFirstPage;
             await LoadData();
         }
 
@@ -201,7 +201,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
         {
             // Page 1 uses the full-screen loader. Later pages use the bottom spinner below the
             // rows already shown.
-            if (CurrentPage == 1)
+            if (CurrentPage == DefaultFirstPage)
             {
                 IsLoading = true;
             }
@@ -216,7 +216,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 var queryParameters = new BaseQueryParameters
                 {
                     Page = CurrentPage,
-                    PageSize = 16
+                    PageSize = DefaultPageSize
                 };
 
                 var result = await dataService.GetCategoryCollection(queryParameters);
@@ -232,7 +232,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
                     // A null result without an exception still shows the error popup. The offline
                     // message is added only when the first page fails while offline.
                     DisplayDataErrorPopup();
-                    if (CurrentPage == 1 && IsOffline)
+                    if (CurrentPage == DefaultFirstPage && IsOffline)
                     {
                         ShowOfflineMessage = true;
                     }

@@ -161,14 +161,14 @@ namespace PrilaVik.Mobile.Core.ViewModels {
         /// </summary>
         private async Task ReloadData() {
             ModelList?.Clear();
-            CurrentPage = 1;
+            CurrentPage = DefaultFirstPage;
             await LoadData();
         }
 
         private async Task LoadData() {
             // The first page uses the full loading state and later pages use only the bottom
             // spinner. The finally block clears both.
-            if(CurrentPage == 1) {
+            if(CurrentPage == DefaultFirstPage) {
                 IsLoading = true;
             } else {
                 ShowBottomLoadingSpinner = true;
@@ -179,7 +179,7 @@ namespace PrilaVik.Mobile.Core.ViewModels {
                 // request.
                 var queryParam = new OrderQueryParameters {
                     Page = CurrentPage,
-                    PageSize = 16,
+                    PageSize = DefaultPageSize,
                     CusId = localStorageService.LoadGuid("UserID"),
                     TuNgay = DateTimeHelper.GetFromDate(currentDateType, DateTime.Today),
                     DenNgay = DateTimeHelper.GetToDate(currentDateType, DateTime.Today)
@@ -193,7 +193,7 @@ namespace PrilaVik.Mobile.Core.ViewModels {
                     AddModelList(await ConvertToViewModels(result.Items), result.Pagination);
                 } else {
                     DisplayDataErrorPopup();
-                    if(CurrentPage == 1 && IsOffline) {
+                    if(CurrentPage == DefaultFirstPage && IsOffline) {
                         ShowOfflineMessage = true;
                     }
                 }

@@ -159,14 +159,14 @@ namespace PrilaVik.Mobile.Core.ViewModels {
         /// </summary>
         private async Task ReloadData() {
             ModelList?.Clear();
-            CurrentPage = 1;
+            CurrentPage = DefaultFirstPage;
             await LoadData();
         }
 
         private async Task LoadData() {
             // Page 1 shows the full loading state, and later pages show the bottom spinner. Both
             // are cleared in finally.
-            if(CurrentPage == 1) {
+            if(CurrentPage == DefaultFirstPage) {
                 IsLoading = true;
             } else {
                 ShowBottomLoadingSpinner = true;
@@ -175,7 +175,7 @@ namespace PrilaVik.Mobile.Core.ViewModels {
                 // Page size is fixed at 16. CusId is reread from "UserID" on every request.
                 var queryParam = new ProductQueryParameters {
                     Page = CurrentPage,
-                    PageSize = 16,
+                    PageSize = DefaultPageSize,
                     CusId = localStorageService.LoadGuid("UserID")
                 };
 
@@ -187,7 +187,7 @@ namespace PrilaVik.Mobile.Core.ViewModels {
                     // A null result shows the popup. The offline message applies only to page 1,
                     // so rows already loaded stay on screen.
                     DisplayDataErrorPopup();
-                    if(CurrentPage == 1 && IsOffline) {
+                    if(CurrentPage == DefaultFirstPage && IsOffline) {
                         ShowOfflineMessage = true;
                     }
                 }

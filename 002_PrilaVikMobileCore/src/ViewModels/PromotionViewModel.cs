@@ -154,14 +154,14 @@ namespace PrilaVik.Mobile.Core.ViewModels
         private async Task ReloadData()
         {
             ModelList?.Clear();
-            CurrentPage = 1;
+            CurrentPage = DefaultFirstPage;
             await LoadData();
         }
         
         private async Task LoadData()
         {
             // Page 1 uses the full-screen loader. Later pages use only the bottom spinner.
-            if (CurrentPage == 1)
+            if (CurrentPage == DefaultFirstPage)
             {
                 IsLoading = true;
             }
@@ -177,7 +177,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 var queryParameters = new PromotionQueryParameters
                 {
                     Page = CurrentPage,
-                    PageSize = 16,
+                    PageSize = DefaultPageSize,
                     Type = 1
                 };
                 var result = await dataService.GetPromotionCollection(queryParameters);
@@ -191,7 +191,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 else
                 {
                     DisplayDataErrorPopup();
-                    if (CurrentPage == 1 && IsOffline)
+                    if (CurrentPage == DefaultFirstPage && IsOffline)
                     {
                         ShowOfflineMessage = true;
                     }

@@ -199,7 +199,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
         private async Task ReloadData()
         {
             ModelList?.Clear();
-            CurrentPage = 1;
+            CurrentPage = DefaultFirstPage;
 
             await LoadData();
         }
@@ -207,7 +207,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
         {
             // The first page uses the full-screen indicator. Later pages use the bottom spinner,
             // so rows already loaded stay visible.
-            if (CurrentPage == 1)
+            if (CurrentPage == DefaultFirstPage)
                 IsLoading = true;
             else
                 ShowBottomLoadingSpinner = true;
@@ -218,7 +218,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 var queryParams = new ServiceQueryParameters
                 {
                     Page = CurrentPage,
-                    PageSize = 16,
+                    PageSize = DefaultPageSize,
                     Type = category?.Id ?? 0,
                 };
 
@@ -234,7 +234,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 {
                     DisplayDataErrorPopup();
 
-                    if (CurrentPage == 1 && IsOffline)
+                    if (CurrentPage == DefaultFirstPage && IsOffline)
                     {
                         ShowOfflineMessage = true;
                     }

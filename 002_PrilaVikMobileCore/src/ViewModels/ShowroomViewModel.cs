@@ -183,13 +183,13 @@ namespace PrilaVik.Mobile.Core.ViewModels
             // Resetting to page 1 selects the full-screen loader and restarts paging from the
             // first page.
             ModelList?.Clear();
-            CurrentPage = 1;
+            CurrentPage = DefaultFirstPage;
 
             await LoadData();
         }
         private async Task LoadData()
         {
-            if (CurrentPage == 1)
+            if (CurrentPage == DefaultFirstPage)
                 IsLoading = true;
             else
                 ShowBottomLoadingSpinner = true;
@@ -200,7 +200,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 var queryParams = new ShowroomQueryParameters
                 {
                     Page = CurrentPage,
-                    PageSize = 16,
+                    PageSize = DefaultPageSize,
                     SRID = Guid.Empty,
                 };
 
@@ -216,7 +216,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
                 {
                     DisplayDataErrorPopup();
 
-                    if (CurrentPage == 1 && IsOffline)
+                    if (CurrentPage == DefaultFirstPage && IsOffline)
                     {
                         ShowOfflineMessage = true;
                     }

@@ -22,7 +22,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
         /// Pages start at 1, matching DefaultFirstPage. Setting CurrentPage raises no change
         /// notification.
         /// </summary>
-        protected int currentPage = 1;
+        protected int currentPage = DefaultFirstPage;
         protected int numberOfPages;
         private bool showBottomLoadingSpinner;
         private int hitCount;
