@@ -18,8 +18,8 @@ namespace PrilaVik.Mobile.Core.Extensions
         public static PresentationMode GetDesiredPresentationMode(this MvxViewModelRequest request)
         {
             if (request.PresentationValues != null
-                && request.PresentationValues.ContainsKey("Presenter")
-                && request.PresentationValues["Presenter"] == "Root")
+                && request.PresentationValues.ContainsKey(CoreConstants.BundlePresenterKey)
+                && request.PresentationValues[CoreConstants.BundlePresenterKey] == CoreConstants.BundlePresenterRootValue)
             {
                 return PresentationMode.Root;
             }

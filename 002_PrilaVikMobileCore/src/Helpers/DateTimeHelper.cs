@@ -180,7 +180,7 @@ namespace PrilaVik.Mobile.Core.Helpers
                     r = new DateTime(DateTime.Today.Year, 10, 1);
                     break;
                 default:
-                    r = defaultDate ?? null;
+                    r = defaultDate;
                     break;
             }
 
@@ -342,7 +342,7 @@ namespace PrilaVik.Mobile.Core.Helpers
                     break;
 
                 default:
-                    r = defaultDate ?? null;
+                    r = defaultDate;
                     break;
             }
 
@@ -466,7 +466,7 @@ namespace PrilaVik.Mobile.Core.Helpers
                 return $"{n / 1000M:#,##0.###}K";
             }
 
-            if (n >= (decimal)0)
+            if (n >= 0M)
             {
                 return n.ToString("#,##0.###");
             }

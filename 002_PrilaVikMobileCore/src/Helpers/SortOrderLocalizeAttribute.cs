@@ -7,10 +7,10 @@ namespace PrilaVik.Mobile.Core.Helpers
     public class SortOrderLocalizeAttribute : SortOrderAttribute
     {
         /// <summary>
-        /// Direction 0 gets an up arrow and no suffix; any other direction gets a down arrow and
+        /// Ascending gets an up arrow and no suffix; any other direction gets a down arrow and
         /// "DESC".
         /// </summary>
-        public SortOrderLocalizeAttribute(string title, string value, SortDirection sortDirection) : base(title.Localized(), $"{title.Localized()} {((int) sortDirection == 0 ? "↑" : "↓")}", $"{value} {((int) sortDirection == 0 ? String.Empty : "DESC")}" )
+        public SortOrderLocalizeAttribute(string title, string value, SortDirection sortDirection) : base(title.Localized(), $"{title.Localized()} {(sortDirection == SortDirection.Ascending ? "↑" : "↓")}", $"{value} {(sortDirection == SortDirection.Ascending ? String.Empty : "DESC")}" )
         {
         }
     }

@@ -134,8 +134,7 @@ namespace PrilaVik.Mobile.Core.Helpers
                 {
                     if (sortOrder.Equals(selectedSortOrder))
                     {
-                        string title = SortOrderAttribute.GetSortOrderTitle(sortOrder);
-                        displayOption.Title = title;
+                        displayOption.Title = SortOrderAttribute.GetSortOrderTitle(sortOrder);
                         displayOption.IsSelected = true;
                         displayOption.SortOrder = sortOrder;
                         currentDisplayOption = displayOption;

@@ -198,11 +198,10 @@ namespace PrilaVik.Mobile.Core.Services
             {
                 // The converters handle the widget, action, page type and page widget type values
                 // in the layout.
-                var deserializedData = DeserializeModel<PageContentManagement>(stringData, new WidgetConverter(),
+                return DeserializeModel<PageContentManagement>(stringData, new WidgetConverter(),
                     new ActionConverter(),
                     new PageTypeConverter(),
                     new PageWidgetTypeConverter());
-                return deserializedData;
             }
             catch (Exception e)
             {

@@ -437,8 +437,6 @@ namespace PrilaVik.Mobile.Core.ViewModels
             ShouldClearFocus = true;
             ShouldClearFocus = false;
 
-            var allChecked = true;
-
             // Trimmed first so the required check and the lookup below see the value without
             // surrounding spaces.
             mobileViewModel.Value = mobileViewModel.Value?.Trim();
@@ -447,7 +445,7 @@ namespace PrilaVik.Mobile.Core.ViewModels
             // Only the mobile cell is validated; the other fields are saved as entered.
             // DoSaveAction is awaited, so the command stays busy until verification and saving
             // finish; a failure is tracked and shown, and the loading state is cleared.
-            if (allChecked &= mobileViewModel.IsValid)
+            if (mobileViewModel.IsValid)
             {
                 try
                 {

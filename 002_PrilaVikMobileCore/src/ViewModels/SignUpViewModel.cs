@@ -152,11 +152,11 @@ namespace PrilaVik.Mobile.Core.ViewModels
 
         private async Task ShowCancelChangesAlert()
         {
-            // Result 0 is taken as the first button (OK), meaning the user accepts losing the
+            // AlertAction.Ok is the first button (OK), meaning the user accepts losing the
             // entered data.
             var result = await platformService.DisplayAlertAsync(string.Empty, LocalizationConstants.Keyword.ChangesWillBeLost.Localized(), LocalizationConstants.Keyword.OK.Localized(), LocalizationConstants.Keyword.Cancel.Localized());
 
-            if (result == 0)
+            if (result == AlertAction.Ok)
             {
                 // The user passed in is returned unchanged so the caller keeps what it had before.
                 var viewModelResult = new SignUpResult

@@ -212,7 +212,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
                         // instance is reused on later loads, so DataSource can compare equal by
                         // reference and avoid a rebuild.
                         widgetViewModel = locatorService.Construct<ActionsWidgetViewModel>();
-                        widgetViewModelsCache.Add(actionsWidget.Id, (ActionsWidgetViewModel)widgetViewModel);
+                        widgetViewModelsCache.Add(actionsWidget.Id, widgetViewModel);
                     }
                     ((ActionsWidgetViewModel)widgetViewModel).Widget = actionsWidget;
                 }

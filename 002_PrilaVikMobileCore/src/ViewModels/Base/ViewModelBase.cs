@@ -396,7 +396,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
         {
             // A navigation hint keyed "Presenter" with the value "Root", for presenters that check
             // it.
-            return new MvxBundle(new Dictionary<string, string> {{"Presenter", "Root"}});
+            return new MvxBundle(new Dictionary<string, string> {{CoreConstants.BundlePresenterKey, CoreConstants.BundlePresenterRootValue}});
         }
 
         /// <summary>
@@ -406,7 +406,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
         protected MvxBundle MakeResetStackParameter()
         {
             // The value is empty; presenters only test whether the "ResetStack" key is present.
-            return new MvxBundle(new Dictionary<string, string> {{"ResetStack", string.Empty}});
+            return new MvxBundle(new Dictionary<string, string> {{CoreConstants.BundleResetStackKey, string.Empty}});
         }
         
         /// <summary>
@@ -508,9 +508,9 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
                 LocalizationConstants.Keyword.Settings.Localized(),
                 LocalizationConstants.Keyword.Cancel.Localized());
 
-            // A response of 0 is the first button, Settings, which opens the app's settings page.
+            // AlertAction.Ok is the first button, Settings, which opens the app's settings page.
             // Cancel does nothing.
-            if (response == 0)
+            if (response == AlertAction.Ok)
             {
                 platformService.GoTo(AppGoToOptions.Settings);
             }
@@ -627,7 +627,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
                 LocalizationConstants.Keyword.SignIn.Localized(),
                 LocalizationConstants.Keyword.Cancel.Localized());
 
-            if (response == 0)
+            if (response == AlertAction.Ok)
             {
                 await navigationService.Navigate<AuthenticationParameter>(typeof(LoginInViewModel), new AuthenticationParameter()
                 {

@@ -124,8 +124,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Menu
         /// </summary>
         static IMvxBundle MakeBundle(int tabId)
         {
-            var bundle = new MvxBundle(new System.Collections.Generic.Dictionary<string, string> { { "Tab", tabId.ToString() } });
-            return bundle;
+            return new MvxBundle(new System.Collections.Generic.Dictionary<string, string> { { "Tab", tabId.ToString() } });
         }
 
         /// <summary>
