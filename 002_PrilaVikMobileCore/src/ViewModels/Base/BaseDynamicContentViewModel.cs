@@ -36,7 +36,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
         readonly Dictionary<string, WidgetViewModel> widgetViewModelsCache = new Dictionary<string, WidgetViewModel>();
 
         /// <summary>
-        /// Overrides can set this to true; the shown code never reads it.
+        /// Overrides can set this to true; nothing in the project reads it.
         /// </summary>
         protected virtual bool ShouldHandleQuickOrderQuickAction => false;
 
@@ -149,7 +149,7 @@ namespace PrilaVik.Mobile.Core.ViewModels.Base
             // whenever PageInformation exists.
             Title = pageContentManagement?.PageInformation?.Title.Localized();
 
-            // Cached in a field; the shown code never reads it back.
+            // Cached in a field; nothing in the project reads it back.
             isAuthenticated = await authenticationService.IsAuthenticatedAsync();
 
             var viewModelForWidgetsData = new List<WidgetViewModel>();
