@@ -226,13 +226,13 @@ namespace PrilaVik.Mobile.Core.Helpers
                     // The year and month are both taken from the shifted date, so January gives
                     // the previous December. Subtracting 1 lands on the last day. Example:
                     // February 2024 gives Feb 1 + 28 = Feb 29.
-                    var l = DateTime.Today.AddMonths(-1);
-                    r = new DateTime(l.Year, l.Month, 1)
-                        .AddDays(DateTime.DaysInMonth(l.Year, l.Month) - 1);
+                    var lastMonth = DateTime.Today.AddMonths(-1);
+                    r = new DateTime(lastMonth.Year, lastMonth.Month, 1)
+                        .AddDays(DateTime.DaysInMonth(lastMonth.Year, lastMonth.Month) - 1);
                     break;
                 case 10:
-                    var m = DateTime.Today.AddYears(-1);
-                    r = new DateTime(m.Year, 12, 31);
+                    var lastYear = DateTime.Today.AddYears(-1);
+                    r = new DateTime(lastYear.Year, 12, 31);
                     break;
                 default:
                     r = defaultDate ?? DateTime.Today;
@@ -278,16 +278,16 @@ namespace PrilaVik.Mobile.Core.Helpers
                         .AddDays(DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month) - 1);
                     break;
                 case "lm":
-                    var l = DateTime.Today.AddMonths(-1);
-                    r = new DateTime(l.Year, l.Month, 1)
-                        .AddDays(DateTime.DaysInMonth(l.Year, l.Month) - 1);
+                    var lastMonth = DateTime.Today.AddMonths(-1);
+                    r = new DateTime(lastMonth.Year, lastMonth.Month, 1)
+                        .AddDays(DateTime.DaysInMonth(lastMonth.Year, lastMonth.Month) - 1);
                     break;
                 case "ty":
                     r = new DateTime(DateTime.Today.Year, 12, 31);
                     break;
                 case "ly":
-                    var m = DateTime.Today.AddYears(-1);
-                    r = new DateTime(m.Year, 12, 31);
+                    var lastYear = DateTime.Today.AddYears(-1);
+                    r = new DateTime(lastYear.Year, 12, 31);
                     break;
                 case "m1":
                     r = new DateTime(DateTime.Today.Year, 1, 31);
