@@ -96,28 +96,28 @@ namespace PrilaVik.Mobile.Droid.Fragments.Account
         /// </summary>
         void SetupInformationText()
         {
-            var privacyPolicyClickableSpan = new SignInClicableSpan
+            var privacyPolicyClickableSpan = new SignInClickableSpan
             {
                 Click = new Action(OnPrivacyPolicySelected)
             };
 
-            var termsOfUseClickableSpan = new SignInClicableSpan
+            var termsOfUseClickableSpan = new SignInClickableSpan
             {
                 Click = new Action(OnTermsOfUseSelected)
             };
 
-            var ss = new SpannableStringBuilder(informationText);
+            var spannable = new SpannableStringBuilder(informationText);
 
-            ss.SetSpan(privacyPolicyClickableSpan, informationText.IndexOf(privacyPolicyText, StringComparison.OrdinalIgnoreCase), informationText.IndexOf(privacyPolicyText, StringComparison.OrdinalIgnoreCase) + privacyPolicyText.Length, SpanTypes.ExclusiveExclusive);
-            ss.SetSpan(termsOfUseClickableSpan, informationText.IndexOf(termsOfUseText, StringComparison.OrdinalIgnoreCase), informationText.IndexOf(termsOfUseText, StringComparison.OrdinalIgnoreCase) + termsOfUseText.Length, SpanTypes.ExclusiveExclusive);
+            spannable.SetSpan(privacyPolicyClickableSpan, informationText.IndexOf(privacyPolicyText, StringComparison.OrdinalIgnoreCase), informationText.IndexOf(privacyPolicyText, StringComparison.OrdinalIgnoreCase) + privacyPolicyText.Length, SpanTypes.ExclusiveExclusive);
+            spannable.SetSpan(termsOfUseClickableSpan, informationText.IndexOf(termsOfUseText, StringComparison.OrdinalIgnoreCase), informationText.IndexOf(termsOfUseText, StringComparison.OrdinalIgnoreCase) + termsOfUseText.Length, SpanTypes.ExclusiveExclusive);
             // ExclusiveExclusive keeps text inserted at either edge outside the span.
-            ss.SetSpan(new AlignmentSpanStandard(Android.Text.Layout.Alignment.AlignCenter), 0, informationText.Length, SpanTypes.ExclusiveExclusive);
+            spannable.SetSpan(new AlignmentSpanStandard(Android.Text.Layout.Alignment.AlignCenter), 0, informationText.Length, SpanTypes.ExclusiveExclusive);
 
             // The link spans take taps only through a link movement method.
             var informationTextView = View?.FindViewById<TextView>(Resource.Id.informationText);
             if (informationTextView != null)
             {
-                informationTextView.TextFormatted = ss;
+                informationTextView.TextFormatted = spannable;
                 informationTextView.MovementMethod = LinkMovementMethod.Instance;
             }
         }
@@ -135,7 +135,7 @@ namespace PrilaVik.Mobile.Droid.Fragments.Account
         /// <summary>
         /// Link span in the primary colour with no underline; a tap runs the stored Click action.
         /// </summary>
-        class SignInClicableSpan : ClickableSpan
+        class SignInClickableSpan : ClickableSpan
         {
             public override void OnClick(Android.Views.View widget)
             {

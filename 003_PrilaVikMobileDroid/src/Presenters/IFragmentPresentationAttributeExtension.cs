@@ -3,7 +3,7 @@ namespace PrilaVik.Mobile.Droid.Presenters
     /// <summary>
     /// Lets a presentation attribute name the fragment host and set the title and back button.
     /// </summary>
-    public interface IFragmentPresentationAttributeExtention
+    public interface IFragmentPresentationAttributeExtension
     {
         string FragmentHostTag { get; set; }
         string Title { get; set; }
