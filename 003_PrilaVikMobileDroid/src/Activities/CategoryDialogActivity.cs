@@ -43,8 +43,7 @@ namespace PrilaVik.Mobile.Droid.Activities
                 bindingSet.Apply();
             }
             // Marks the Service item as selected, and it is handled by no case in NavigateActions.
-            var menuItem = bottomNavigation.Menu.FindItem(Resource.Id.navigationService);
-            SetSelectedMenuItem(menuItem);
+            SetSelectedMenuItem(bottomNavigation.Menu.FindItem(Resource.Id.navigationService));
         }
 
         public override void NavigateActions(int selectedItemId)
@@ -64,14 +63,14 @@ namespace PrilaVik.Mobile.Droid.Activities
         /// Wires endless paging: each time scrolling changes state, the view model is told which
         /// item is last on screen.
         /// </summary>
-        private void SetupListView(Activity view)
+        private void SetupListView(Activity activity)
         {
-            var listView = view.FindViewById<SwipeToListView>(Resource.Id.listView);
+            var listView = activity.FindViewById<SwipeToListView>(Resource.Id.listView);
             if (listView != null)
             {
                 listView.ScrollStateChanged += ListViewOnScrollStateChanged;
                               
-                var adapter = new CategoryAdapter(view, listView, (IMvxAndroidBindingContext)BindingContext)
+                var adapter = new CategoryAdapter(activity, listView, (IMvxAndroidBindingContext)BindingContext)
                 {
                     SelectItemCommand = ViewModel?.SelectItemCommand
                 };

@@ -123,21 +123,20 @@ namespace PrilaVik.Mobile.Droid.Activities
         }
 
         /// <summary>
-        /// async void: exceptions from the dialogs are not observed by the caller. The casts assume
-        /// the view model is a SignInViewModel.
+        /// async void: exceptions from the dialogs are not observed by the caller.
         /// </summary>
         public override async void NavigateActions(int selectedItemId)
         {
             switch (selectedItemId)
             {
                 case Resource.Id.navigationService:
-                    await ((SignInViewModel)ViewModel).ShowServiceDialog();
+                    await ViewModel.ShowServiceDialog();
                     break;
                 case Resource.Id.navigationShowroomLocator:
-                    await ((SignInViewModel)ViewModel).ShowShowroomDialog();
+                    await ViewModel.ShowShowroomDialog();
                     break;
                 case Resource.Id.navigationPromotions:
-                    await ((SignInViewModel)ViewModel).ShowPromotionDialog();
+                    await ViewModel.ShowPromotionDialog();
                     break;
             }
         }

@@ -50,8 +50,7 @@ namespace PrilaVik.Mobile.Droid.Activities
             set.Apply();
 
             // Marks the promotions tab as selected so the bottom menu matches this screen.
-            IMenuItem item = bottomNavigation.Menu.FindItem(Resource.Id.action_brand);
-            SetSelectedMenuItem(item);
+            SetSelectedMenuItem(bottomNavigation.Menu.FindItem(Resource.Id.action_brand));
         }
 
         public override void NavigateActions(int selectedItemId)
@@ -68,18 +67,17 @@ namespace PrilaVik.Mobile.Droid.Activities
             }
         }
 
-        private void SetupListView(Activity view)
+        private void SetupListView(Activity activity)
         {
-            var listView = view.FindViewById<SwipeToListView>(Resource.Id.listview);
+            var listView = activity.FindViewById<SwipeToListView>(Resource.Id.listview);
             if (listView != null)
             {
                 listView.ScrollStateChanged += ListViewOnScrollStateChanged;
 
-                // The select command comes from casting the view model, so it stays null when the
-                // view model is not a PromotionViewModel.
+                // The select command stays null while there is no view model.
                 var adapter = new PromotionAdapter(this, listView, BindingContext as IMvxAndroidBindingContext)
                 {
-                    SelectItemCommand = (ViewModel as PromotionViewModel)?.SelectItemCommand
+                    SelectItemCommand = ViewModel?.SelectItemCommand
                 };
 
                 listView.Adapter = adapter;
@@ -94,7 +92,7 @@ namespace PrilaVik.Mobile.Droid.Activities
             // The comparison is false when the list or view model is null, so nothing loads then;
             // it also keeps the index within the list before it is read.
             if (position < ViewModel?.ModelList?.Count)
-                await (ViewModel as PromotionViewModel)?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[position]);
+                await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[position]);
         }
     }
 }

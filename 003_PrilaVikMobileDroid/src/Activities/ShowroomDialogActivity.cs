@@ -42,8 +42,7 @@ namespace PrilaVik.Mobile.Droid.Activities
             set.Apply();
 
             // Highlights the showroom tab so the menu reflects where the user is.
-            IMenuItem item = bottomNavigation.Menu.FindItem(Resource.Id.action_account);
-            SetSelectedMenuItem(item);
+            SetSelectedMenuItem(bottomNavigation.Menu.FindItem(Resource.Id.action_account));
         }
 
         public override void NavigateActions(int selectedItemId)
@@ -60,9 +59,9 @@ namespace PrilaVik.Mobile.Droid.Activities
             }
         }
 
-        private void SetupListView(Activity view)
+        private void SetupListView(Activity activity)
         {
-            MvxListView listView = view.FindViewById<MvxListView>(Resource.Id.listview);
+            MvxListView listView = activity.FindViewById<MvxListView>(Resource.Id.listview);
             if (listView != null)
             {
                 listView.ScrollStateChanged += ListViewOnScrollStateChanged;
@@ -81,7 +80,7 @@ namespace PrilaVik.Mobile.Droid.Activities
             // A null list or view model makes the test false, so no load runs; the check also
             // bounds the index used below.
             if (position < ViewModel?.ModelList?.Count)
-                await (ViewModel as ShowroomViewModel)?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[position]);
+                await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[position]);
         }
     }
 }
