@@ -20,17 +20,17 @@ namespace PrilaVik.Mobile.Droid.Helpers
     {
         private View halfView = null;
         private View borderView = null;
-        private Boolean isHalfView = false;
+        private Boolean isHalfScreen = false;
 
         public Boolean IsHalfScreen
         {
             get
             {
-                return isHalfView;
+                return isHalfScreen;
             }
             set
             {
-                isHalfView = value;
+                isHalfScreen = value;
             }
         }
 
@@ -54,7 +54,7 @@ namespace PrilaVik.Mobile.Droid.Helpers
             {
                 // The half area's visibility is read only here, so IsHalfScreen must be set before
                 // inflation to take effect.
-                halfView.Visibility = isHalfView ? ViewStates.Visible : ViewStates.Gone;
+                halfView.Visibility = isHalfScreen ? ViewStates.Visible : ViewStates.Gone;
             }
             TextView text = (TextView)FindViewById(Resource.Id.boarded_text);
             text.SetTextColor(AppColors.InvalidColor.ToNativeColor());

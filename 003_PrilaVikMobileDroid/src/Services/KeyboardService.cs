@@ -42,7 +42,7 @@ namespace PrilaVik.Mobile.Droid.Services
             var inputMethodManager = (InputMethodManager)Activity?.GetSystemService(Context.InputMethodService);
             if (Activity?.CurrentFocus != null)
             {
-                inputMethodManager?.HideSoftInputFromWindow(Activity.CurrentFocus.WindowToken, 0);
+                inputMethodManager?.HideSoftInputFromWindow(Activity.CurrentFocus.WindowToken, HideSoftInputFlags.None);
             }
         }
 

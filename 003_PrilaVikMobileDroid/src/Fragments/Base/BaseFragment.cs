@@ -38,7 +38,7 @@ namespace PrilaVik.Mobile.Droid.Fragments.Base
         protected BaseFragment()
         {
             // The fragment instance survives configuration changes, so fields such as
-            // keyboardTouchView and previouslyOnFocusView carry over to the recreated view.
+            // keyboardTouchView and previouslyFocusedView carry over to the recreated view.
             RetainInstance = true;
             AppConfigurationService = Mvx.IoCProvider.Resolve<IAppConfigurationService>();
         }
@@ -202,7 +202,7 @@ namespace PrilaVik.Mobile.Droid.Fragments.Base
             if(inputMethodManager != null && inputMethodManager.IsAcceptingText)
             {
                 if (Activity?.CurrentFocus != null)
-                    inputMethodManager.HideSoftInputFromWindow(Activity.CurrentFocus.WindowToken, 0);
+                    inputMethodManager.HideSoftInputFromWindow(Activity.CurrentFocus.WindowToken, HideSoftInputFlags.None);
             }
         }
 
@@ -302,17 +302,17 @@ namespace PrilaVik.Mobile.Droid.Fragments.Base
             if (!(currentFocus is EditText))
             {
                 // Focus just left a text field, so the overlay added for it is taken down.
-                if (previouslyOnFocusView is EditText)
+                if (previouslyFocusedView is EditText)
                 {
                     RemoveKeyboardTouchViewIfNeeded();
                 }
 
-                previouslyOnFocusView = currentFocus;
+                previouslyFocusedView = currentFocus;
                 isKeyboardShown = false;
                 return;
             }
 
-            previouslyOnFocusView = currentFocus;
+            previouslyFocusedView = currentFocus;
             var rootLayout = (ViewGroup)((ViewGroup)Activity.Window.DecorView)?.GetChildAt(0);
             if (rootLayout == null || rootLayout.RootView == null)
             {
@@ -343,7 +343,7 @@ namespace PrilaVik.Mobile.Droid.Fragments.Base
             isKeyboardShown = isShown;
         }
 
-        private View previouslyOnFocusView;
+        private View previouslyFocusedView;
 
         private void OverflowMenuHandler(object sender, EventArgs args)
         {

@@ -47,9 +47,9 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
             }
         }
 
-        /// <Sections>
+        /// <summary>
         /// Custom adapter
-        /// </Sections>
+        /// </summary>
         private class CardDetailsAdapter : BaseBrilanixAdapter
         {
             public CardDetailsAdapter(Android.Content.Context context, IMvxAndroidBindingContext bindingContext) : base(context, bindingContext) { }
@@ -81,9 +81,9 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
                     {
                         // Assumes the template contains barcodeMessage; without it this line
                         // throws from inside the catch.
-                        var textViewGeneral = view.FindViewById<TextView>(Resource.Id.barcodeMessage);
-                        textViewGeneral.Text = e.Message;
-                        textViewGeneral.Visibility = ViewStates.Visible;
+                        var messageTextView = view.FindViewById<TextView>(Resource.Id.barcodeMessage);
+                        messageTextView.Text = e.Message;
+                        messageTextView.Visibility = ViewStates.Visible;
                     }
 
                 }

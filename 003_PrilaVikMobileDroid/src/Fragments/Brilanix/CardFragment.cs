@@ -64,11 +64,11 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
         /// </summary>
         private async void ListViewOnScrollStateChanged(object sender, AbsListView.ScrollStateChangedEventArgs e)
         {
-            var lastVisibleItem = View.FindViewById<SwipeToListView>(Resource.Id.lv_tabs).LastVisiblePosition;
+            var lastVisiblePosition = View.FindViewById<SwipeToListView>(Resource.Id.lv_tabs).LastVisiblePosition;
 
-            if (lastVisibleItem >= 0 && lastVisibleItem < ViewModel?.ModelList?.Count)
+            if (lastVisiblePosition >= 0 && lastVisiblePosition < ViewModel?.ModelList?.Count)
             {
-                await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[lastVisibleItem]);
+                await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[lastVisiblePosition]);
             }
         }
 
@@ -109,13 +109,13 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
                     swipeToListItemView.OnSwipeActionCompleted -= SwipeActionCompleted;
                     swipeToListItemView.OnSwipeActionCompleted += SwipeActionCompleted;
 
-                    var listIdTextView = new List<int>()
+                    var textViewIds = new List<int>()
                     {
                         Resource.Id.sale_purchase_pay_end_text,
                         Resource.Id.sale_purchase_pay_end_value,
                     };
 
-                    foreach (var id in listIdTextView)
+                    foreach (var id in textViewIds)
                     {
                         var textView = swipeToListItemView.FindViewById<TextView>(id);
 

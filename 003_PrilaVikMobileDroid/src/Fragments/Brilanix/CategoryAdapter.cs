@@ -49,15 +49,15 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
                 view.OnSwipeActionCompleted -= SwipeActionCompleted;
                 view.OnSwipeActionCompleted += SwipeActionCompleted;
 
-                var viewItems = new List<int>()
+                var textViewIds = new List<int>()
                 {
                     Resource.Id.typeTextView,
                     Resource.Id.quantityTextView
                 };
 
-                foreach (var i in viewItems)
+                foreach (var id in textViewIds)
                 {
-                    if (view.FindViewById<TextView>(i) is TextView textView)
+                    if (view.FindViewById<TextView>(id) is TextView textView)
                     {
                         textView.SetTextColor(AppColors.LightGrayTextColor.ToNativeColor());
                     }

@@ -49,9 +49,9 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
             }
         }
 
-        /// <Sections>
+        /// <summary>
         /// Custom adapter
-        /// </Sections>
+        /// </summary>
         private class CustomerAdapter : BaseBrilanixAdapter
         {
             public CustomerAdapter(Android.Content.Context context, IMvxAndroidBindingContext bindingContext) : base(context, bindingContext) { }
@@ -90,9 +90,9 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
                         }
                         catch (Exception ex)
                         {
-                            var textViewGeneral = view.FindViewById<TextView>(Resource.Id.barcodeMessage);
-                            textViewGeneral.Text = ex.Message;
-                            textViewGeneral.Visibility = ViewStates.Visible;
+                            var messageTextView = view.FindViewById<TextView>(Resource.Id.barcodeMessage);
+                            messageTextView.Text = ex.Message;
+                            messageTextView.Visibility = ViewStates.Visible;
                         }
                     } else {
                         view = base.GetBindableViewByViewModel(convertView, parent, item);

@@ -66,11 +66,11 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
         /// </summary>
         private async void ListViewOnScrollStateChanged(object sender, AbsListView.ScrollStateChangedEventArgs e)
         {
-            var lastVisibleItem = View.FindViewById<MvxListView>(Resource.Id.lv_tabs).LastVisiblePosition;
+            var lastVisiblePosition = View.FindViewById<MvxListView>(Resource.Id.lv_tabs).LastVisiblePosition;
 
-            if (lastVisibleItem >= 0 && lastVisibleItem < ViewModel?.ModelList?.Count)
+            if (lastVisiblePosition >= 0 && lastVisiblePosition < ViewModel?.ModelList?.Count)
             {
-                await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[lastVisibleItem]);
+                await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[lastVisiblePosition]);
             }
         }
 
@@ -96,7 +96,7 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
                 // again by the fallback call below.
                 if (base.GetBindableView(convertView, dataContext, parent, templateId) is MvxFrameControl mvxFrameControl)
                 {
-                    var listIdTextView = new List<int>
+                    var textViewIds = new List<int>
                     {
                         Resource.Id.sale_purchase_pay_end_text,
                         Resource.Id.date_text,
@@ -104,7 +104,7 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
 
                     // Each missing id is skipped, so a layout lacking either text view still
                     // binds. The colour is set on every bind because recycled rows are reused.
-                    foreach (var id in listIdTextView)
+                    foreach (var id in textViewIds)
                     {
                         var textView = mvxFrameControl.FindViewById<TextView>(id);
 

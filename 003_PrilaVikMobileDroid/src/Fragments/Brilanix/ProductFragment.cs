@@ -71,9 +71,9 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
             await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[lastVisiblePosition]);
         }
 
-        /// <Sections>
+        /// <summary>
         /// Custom adapter
-        /// </Sections>
+        /// </summary>
         private class ProductAdapter : MvxAdapter
         {
             public ProductAdapter(Android.Content.Context context, IMvxAndroidBindingContext bindingContext) : base(context, bindingContext) { }

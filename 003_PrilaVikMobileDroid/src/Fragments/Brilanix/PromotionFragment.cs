@@ -30,7 +30,7 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
-            // The scroll handler looks the list up again by this same raw id, so both must match.
+            // The scroll handler looks the list up again by this same id, so both must match.
             SetupListView(view);
             DismissKeyboard();
 

@@ -52,13 +52,13 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
                 swipeToListItemView.OnSwipeActionCompleted -= SwipeActionCompleted;
                 swipeToListItemView.OnSwipeActionCompleted += SwipeActionCompleted;
 
-                var listIdTextView = new List<int>
+                var textViewIds = new List<int>
                 {
                     Resource.Id.sale_purchase_pay_end_text,
                     Resource.Id.sale_purchase_pay_end_value,
                 };
 
-                foreach (var id in listIdTextView)
+                foreach (var id in textViewIds)
                 {
                     var textView = swipeToListItemView.FindViewById<TextView>(id);
 

@@ -52,9 +52,9 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
             }
         }
 
-        /// <Sections>
+        /// <summary>
         /// Custom adapter
-        /// </Sections>
+        /// </summary>
         private class ServiceDetailsAdapter : BaseBrilanixAdapter
         {
             public ServiceDetailsAdapter(Android.Content.Context context, IMvxAndroidBindingContext bindingContext) : base(context, bindingContext) { }

@@ -65,11 +65,11 @@ namespace PrilaVik.Mobile.Droid.Fragments.Brilanix
         {
             // This looks the view up again instead of using the handler's sender, so the fragment
             // must still have a view when a scroll event arrives.
-            var lastVisibleItem = View.FindViewById<MvxListView>(Resource.Id.lv_tabs).LastVisiblePosition;
+            var lastVisiblePosition = View.FindViewById<MvxListView>(Resource.Id.lv_tabs).LastVisiblePosition;
 
-            if (lastVisibleItem >= 0 && lastVisibleItem < ViewModel?.ModelList?.Count)
+            if (lastVisiblePosition >= 0 && lastVisiblePosition < ViewModel?.ModelList?.Count)
             {
-                await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[lastVisibleItem]);
+                await ViewModel?.AppearingCommand?.ExecuteAsync(ViewModel?.ModelList[lastVisiblePosition]);
             }
         }
     }
