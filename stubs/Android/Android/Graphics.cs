@@ -189,7 +189,7 @@ namespace Android.Webkit
     }
 }
 
-// 003 imports these namespaces without using anything in them.
+// PrilaVik.Mobile.Droid imports these namespaces without using anything in them.
 namespace Android.Animation
 {
     internal static class Unused

@@ -24,7 +24,7 @@ namespace FFImageLoading.Views
     }
 }
 
-// 003 imports this namespace without using anything in it.
+// PrilaVik.Mobile.Droid imports this namespace without using anything in it.
 namespace FFImageLoading.Svg.Droid
 {
     internal static class Unused

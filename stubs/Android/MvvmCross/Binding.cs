@@ -306,7 +306,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
     }
 }
 
-// 003 imports this namespace without using anything in it.
+// PrilaVik.Mobile.Droid imports this namespace without using anything in it.
 namespace MvvmCross.DroidX.RecyclerView
 {
     internal static class Unused
